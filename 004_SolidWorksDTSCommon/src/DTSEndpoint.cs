@@ -1,0 +1,76 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Net.Security;
+
+namespace SolidWorks.DTS.Common
+{
+    public static class DTSEndpoint
+    {
+        private static string serviceScheme = "net.tcp";
+        private static string serviceBase = "DTS";
+
+        public static string GetEndpointUrl(string machine, ServiceType service)
+        {
+            int port = 0;
+            string serviceName = "";
+            switch (service)
+            {
+                case ServiceType.Node:
+                    port = DTSSettings.Ports[DTSSettings.ServiceNameNode].PortNumber;
+                    serviceName = DTSSettings.ServiceNameNode;
+                    break;
+                case ServiceType.Task:
+                    port = DTSSettings.Ports[DTSSettings.ServiceNameTask].PortNumber;
+                    serviceName = DTSSettings.ServiceNameTask;
+                    break;
+                case ServiceType.Runner:
+                    port = DTSSettings.Ports[DTSSettings.ServiceNameRunner].PortNumber;
+                    serviceName = DTSSettings.ServiceNameRunner;
+                    break;
+            }
+            return String.Format("{0}://{1}:{2}/{3}/{4}", serviceScheme, machine, port, serviceBase, serviceName);
+        }
+        public static Uri GetEndpointUri(ServiceType service)
+        {
+            return GetEndpointUri("localhost", service);
+        }
+        public static Uri GetEndpointUri(string machine, ServiceType service)
+        {
+            return new Uri(GetEndpointUrl(machine, service));
+        }
+        public static EndpointAddress GetEndpointAddress(ServiceType service)
+        {
+            return GetEndpointAddress("localhost", service);
+        }
+        public static EndpointAddress GetEndpointAddress(string machine, ServiceType service)
+        {
+            return new EndpointAddress(GetEndpointUrl(machine, service));
+        }
+        public static Binding GetBinding()
+        {
+            NetTcpBinding result = new NetTcpBinding(SecurityMode.None);
+            result.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
+            result.Security.Transport.ProtectionLevel = ProtectionLevel.None;
+            result.ReceiveTimeout = TimeSpan.MaxValue;
+            result.MaxReceivedMessageSize = 200L * 1024L * 1024L;
+            return result;
+        }
+        public static Binding GetFastBinding()
+        {
+            NetTcpBinding result = new NetTcpBinding(SecurityMode.None);
+            result.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
+            result.Security.Transport.ProtectionLevel = ProtectionLevel.None;
+            result.OpenTimeout = new TimeSpan(0, 0, 5);
+            result.SendTimeout = new TimeSpan(0, 0, 5);
+            result.CloseTimeout = new TimeSpan(0, 0, 5);
+            result.ReceiveTimeout = new TimeSpan(0, 0, 5);
+            return result;
+        }
+
+        public static int MaxItemsInObjectGraph
+        {
+            get { return 2097152; }
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace SolidWorks.DTS.Common
+{
+	/// <summary>
+	/// An atom task that updates custom properties on one file.
+	/// </summary>
+	[DataContract]
+	public class UpdateCustomPropAtomTask : AtomTask
+	{
+        private string workingDir;
+        private string dataDir;
+        private string taskFileType;
+        private string taskFilePathName;
+        private string taskFileName;
+        private int NumOfcustomProp;
+        /// <summary>
+        /// Has a fixed 50 slots, while NumOfProps is set on its own and never checked against the
+        /// array length.
+        /// </summary>
+        private String[] CustomPropTokens = new String[50];
+
+		public UpdateCustomPropAtomTask()
+		{
+		}
+
+        /// <summary>
+        /// The copy constructor copies only the base fields, so every field declared here starts at
+        /// its default in the clone.
+        /// </summary>
+        public UpdateCustomPropAtomTask(UpdateCustomPropAtomTask atom) : base(atom)
+        {
+        }
+
+        public override TaskType Type
+        {
+            get
+            {
+                return TaskType.UpdateCustomProperty;
+            }
+        }
+
+        [DataMember]
+        public String DataDir
+        {
+            get
+            {
+                return dataDir;
+            }
+            set
+            {
+                dataDir = value;
+            }
+        }
+
+        [DataMember]
+        public String WorkingDir
+        {
+            get
+            {
+                return workingDir;
+            }
+            set
+            {
+                workingDir = value;
+            }
+        }
+
+        [DataMember]
+        public String TaskFileName
+        {
+            get
+            {
+                return taskFileName;
+            }
+            set
+            {
+                taskFileName = value;
+            }
+        }
+
+        [DataMember]
+        public String TaskFilePathName
+        {
+            get
+            {
+                return taskFilePathName;
+            }
+            set
+            {
+                taskFilePathName = value;
+            }
+        }
+
+        [DataMember]
+        public String TaskFileType
+        {
+            get
+            {
+                return taskFileType;
+            }
+            set
+            {
+                taskFileType = value;
+            }
+        }
+
+        [DataMember]
+        public int NumOfProps
+        {
+            get
+            {
+                return NumOfcustomProp;
+            }
+            set
+            {
+                NumOfcustomProp = value;
+            }
+        }
+
+        [DataMember]
+        public String[] Custom_Prop_Tokens
+        {
+            get
+            {
+                return CustomPropTokens;
+            }
+            set
+            {
+                CustomPropTokens = value;
+            }
+        }
+
+        /// <summary>
+        /// Because of the constructor above, the clone drops the directories, file names and
+        /// property tokens.
+        /// </summary>
+        public override object Clone()
+        {
+            return new UpdateCustomPropAtomTask(this);
+        }
+    }
+}
