@@ -66,7 +66,7 @@ namespace DTS
 
             dtsAtom = (DTSAtomTask)dtsAtomInterface;
 
-            if (dtsAtomInterface.Type == (int)TaskType.Conversion)
+            if (dtsAtomInterface.Type == (int)TaskType.FileConversion)
             {
                 ConvertToConversionAtom(dtsAtom, options, out atom);
                 return;
@@ -133,7 +133,7 @@ namespace DTS
 
             dtsOptions = (DTSOptions)dtsOptionsInterface;
 
-            if (type == TaskType.Conversion)
+            if (type == TaskType.FileConversion)
             {
                 ConvertToConversionOptions(dtsOptions, out options);
                 return;

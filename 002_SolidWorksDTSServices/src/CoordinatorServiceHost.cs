@@ -6,6 +6,7 @@ using System.ServiceProcess;
 using System.Threading.Tasks;
 
 using SolidWorks.DTS.Common;
+using ServiceType = SolidWorks.DTS.Common.ServiceType;
 
 namespace SolidWorks.DTS.Services
 {

@@ -100,7 +100,7 @@ namespace SolidWorks.DTS.Services
                 }
 
                 // A node arriving idle may satisfy waiting requests, so the request loop is woken.
-                if (node.Status == NodeState.OnCall)
+                if (node.Status == NodeState.Idle)
                 {
                     consumer.ConsumeEvent.Set();
                 }
@@ -149,7 +149,7 @@ namespace SolidWorks.DTS.Services
                     n.Status = node.Status;
                 }
 
-                if (node.Status == NodeState.OnCall)
+                if (node.Status == NodeState.Idle)
                 {
                     consumer.ConsumeEvent.Set();
                 }
@@ -222,7 +222,7 @@ namespace SolidWorks.DTS.Services
                     // int.MinValue + 1000, the difference is 2001.
                     bool inQuarantine = tickCount - node.Quarantine < 30000;
 
-                    if (node.Status == NodeState.OnCall && !inQuarantine)
+                    if (node.Status == NodeState.Idle && !inQuarantine)
                     {
                         availableNodes.Add(node);
                     }
@@ -267,7 +267,7 @@ namespace SolidWorks.DTS.Services
                     {
                         // `requests` is passed by ref, so the task service can change the
                         // outstanding count.
-                        Node[] availableNodes = taskService.NodesAvailable(randomNodes.ToArray(), ref requests);
+                        Node[] availableNodes = taskService.NodesAvailable(randomNodes.ToArray(), out requests);
                         taskService.Close();
 
                         if (availableNodes != null && availableNodes.Length > 0)
@@ -348,7 +348,7 @@ namespace SolidWorks.DTS.Services
                         {
                             nodes[node.Machine].Status = powerTask.Status;
 
-                            if (powerTask.Status == NodeState.OnCall)
+                            if (powerTask.Status == NodeState.Idle)
                             {
                                 status = true;
                             }

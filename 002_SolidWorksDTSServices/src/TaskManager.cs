@@ -229,7 +229,7 @@ namespace SolidWorks.DTS.Services
 				StatusReport report = new StatusReport();
 				report.Executor = task.Executor;
 				report.Initiator = task.Creator;
-				report.Status = TaskState.Cancelling;
+				report.Status = TaskState.Terminated;
 				report.Version = task.Version;
 				report.Joined = terminatedTasks.ToArray();
 				reportEvent(this, report);
@@ -245,7 +245,7 @@ namespace SolidWorks.DTS.Services
 			if(task.Status == TaskState.Running)
 			{
 				// Reports marked as running cause this state. Need to be changed to assigned.
-				task.Status = TaskState.Assigned;
+				task.Status = TaskState.Pooled;
 			}
 
 			// Only an executor crash or an abort is retried. Other failures keep their Failed
@@ -262,7 +262,7 @@ namespace SolidWorks.DTS.Services
                 else
                 {
 					task.Retried++;
-					task.Status = TaskState.Assigned;
+					task.Status = TaskState.Pooled;
 				}
 			}
 
@@ -274,7 +274,7 @@ namespace SolidWorks.DTS.Services
 				// A Failed task can only be one whose retries are used up or that failed for some
 				// reason other than a crash. Parents are cancelled only when the abort-parents
 				// flag is on.
-				if(task.Status == TaskState.Failed || task.Status == TaskState.Cancelled)
+				if(task.Status == TaskState.Failed || task.Status == TaskState.Terminated)
 				{
 					if(m_bAbortParentsFlag)
 						parentTasks = databaseMgr.CancelParentTasks(task.InternalId, TaskState.Running);
@@ -322,7 +322,7 @@ namespace SolidWorks.DTS.Services
 			{
 				foreach (BatchTask task in batchList)
 				{
-					ChangeTaskStatus(task, TaskState.Initiated);
+					ChangeTaskStatus(task, TaskState.Queued);
 				}
 
 				queueConsumer.ConsumeEvent.Set();
@@ -350,7 +350,7 @@ namespace SolidWorks.DTS.Services
 
 						ChangeTaskStatus(task, TaskState.Queued, true);
 
-						ChangeTaskStatus(task, TaskState.Assigned, false);
+						ChangeTaskStatus(task, TaskState.Pooled, false);
 					}
 
 					poolConsumer.ConsumeEvent.Set();
@@ -405,7 +405,7 @@ namespace SolidWorks.DTS.Services
 
 						report.Initiator = batch.Creator;
 						report.Version = batch.Version;
-						report.Status = TaskState.Completing;
+						report.Status = TaskState.Completed;
 						report.Id = batch.Id;
 
 						reportEvent(this, report);
@@ -478,7 +478,7 @@ namespace SolidWorks.DTS.Services
 				task = databaseMgr.ReadAtom(execReport.Id);
 				// An execution report for a Cancelling atom leaves the database untouched.
 				// HandleReport still forwards the report unchanged.
-				if (task.Status == TaskState.Cancelling)
+				if (task.Status == TaskState.Terminated)
 					return;
 
 				task.Status = report.Status;
@@ -593,7 +593,7 @@ namespace SolidWorks.DTS.Services
 				StatusReport report = new StatusReport();
 				report.Initiator = taskCreator;
 				report.Executor = taskCreator;
-				report.Status = TaskState.Cancelling;
+				report.Status = TaskState.Terminated;
 				// Version is the one from the last task found. All ids are joined into this one
 				// report.
 				report.Version = version;

@@ -116,11 +116,11 @@ namespace SolidWorks.DTS.Services
             if ((report.Status == Common.TaskState.Failed ||
                  report.Status == Common.TaskState.LicenseFailed ||
                  report.Status == Common.TaskState.FailedAndEdited) &&
-                (report.Result == Common.TaskResult.Canceled ||
-                 report.Result == Common.TaskResult.CorruptedFile ||
-                 report.Result == Common.TaskResult.Crashed ||
+                (report.Result == Common.TaskResult.Cancelled ||
+                 report.Result == Common.TaskResult.FailedOpenInSW ||
+                 report.Result == Common.TaskResult.ExecutorCrashed ||
                  report.Result == Common.TaskResult.Maintenance ||
-                 report.Result == Common.TaskResult.TimedOut ||
+                 report.Result == Common.TaskResult.FailedTimeout ||
                  report.Result == Common.TaskResult.Aborted))
             {
                 return true;
@@ -200,13 +200,13 @@ namespace SolidWorks.DTS.Services
                     if (runnerServiceProxy.RunAtomTask(request.Task))
                     {
                         request.SetRequested();
-                        request.Task.Status = Common.TaskState.Executing;
+                        request.Task.Status = Common.TaskState.InProgress;
                         request.Task.Started = DateTime.Now;
                         request.Task.Executor = new Common.Identity(node.Machine, node.User);
                         this.taskManager.UpdateTaskStatus(request.Task);
 
                         Common.StatusReport statusReport = new Common.StatusReport();
-                        statusReport.Status = Common.TaskState.Executing;
+                        statusReport.Status = Common.TaskState.InProgress;
                         statusReport.Initiator = request.Task.Creator;
                         statusReport.Version = request.Task.Version;
                         statusReport.Executor = new Common.Identity(node.Machine, node.User);

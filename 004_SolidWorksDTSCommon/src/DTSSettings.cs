@@ -67,14 +67,14 @@ namespace SolidWorks.DTS.Common
             }
 
             ports[ServiceNameRunner].ValidateRange(PortDefaultNumberRunner);
-            ports[ServiceNameNode].ValidateRange(PortDefaultNumberTask);
-            ports[ServiceNameTask].ValidateRange(PortDefaultNumberNode);
+            ports[ServiceNameNode].ValidateRange(PortDefaultNumberNode);
+            ports[ServiceNameTask].ValidateRange(PortDefaultNumberTask);
             
             // True only if every port, including any extra ones read from the file, is in the OK
             // state.
             foreach (Port port in ports.Values)
             {
-               if (port.PortState != PortState.OK)
+               if (port.PortState != PortState.Valid)
                {
                   return false;
                }

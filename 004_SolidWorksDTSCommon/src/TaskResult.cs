@@ -61,6 +61,16 @@ namespace SolidWorks.DTS.Common
         FailedMissingDocumentVersion = 50, // missing document from backoffice i.e. solidworks14 or solidworks15
         FailedMissingSWVersion = 51, // Missing SolidWorks Version
         FailedAutoUpdateBOM = 52, // failure during BOM auto update.
-        FailedUnexpected = 53    // unhandled unexpected error
+        FailedUnexpected = 53,    // unhandled unexpected error
+        LicenseUnavailable = 54,
+        ModelTooLarge = 55,
+        InvalidCommand = 56,
+        InvalidDestination = 57,
+        MissingDocRefs = 58,
+        Aborted = 59,
+        Cancelled = 60,
+        ExecutorCrashed = 61,
+        Maintenance = 62,
+        Restarted = 63
     }
 }

@@ -16,6 +16,12 @@ namespace SolidWorks.DTS.Common
         Timeout     = 0x0013,
         Crashed     = 0x0035,
         Queued      = 0x0036,
-        Pooled      = 0x0038
+        Pooled      = 0x0038,
+        Running     = 0x0040,
+        LicenseFailed = 0x0041,
+        FailedAndEdited = 0x0042,
+        Idle        = 0x0043,
+        Resending   = 0x0044,
+        Synching    = 0x0045
     }
 }

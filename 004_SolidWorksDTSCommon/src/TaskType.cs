@@ -27,6 +27,8 @@ namespace SolidWorks.DTS.Common
         PV_RNDR_Anim_File = 21,
         Build_ECAD = 22,
         GENERATE_DERIVED_OUTPUT = 23,
-        ExperienceTransition = 24
+        ExperienceTransition = 24,
+        Dissection = 25,
+        ExportPdmworks = 26
     }
 }

@@ -209,7 +209,7 @@ namespace DTSMonitor
             tick = 0;
             runningTask = null;
             filter = TaskFilter.All;
-            stateOverride = NodeStateOverride.Idle;
+            stateOverride = NodeStateOverride.Allowed;
             SetNotifyIconTooltipText();
 
             coordinatorServiceController = new ServiceController(DTSSettings.ServiceNameCoordinator);
@@ -314,7 +314,7 @@ namespace DTSMonitor
                 // switching to node resets it.
                 if (!hasLaunchedCoordinator)
                 {
-                    stateOverride = NodeStateOverride.Pause;
+                    stateOverride = NodeStateOverride.Paused;
                     hasLaunchedCoordinator = true;
                     // connected is still false while ConnectToNetwork runs, so this only sets the
                     // check marks. The Pause override reaches the service through
@@ -737,7 +737,7 @@ namespace DTSMonitor
         private string GetTaskResultString(AtomTask task)
         {
             if (((task.Status != TaskState.Completed) && (task.Status != TaskState.Failed)) ||
-                (task.Result == TaskResult.Unknown))
+                (task.Result == TaskResult.None))
             {
                 return GetTaskStatusString(task);
             }
@@ -750,7 +750,7 @@ namespace DTSMonitor
                     return genResMgr.GetString("TASK_RESULT_FAILED");
                 case TaskResult.FailedAlreadyUpToDate:
                     return genResMgr.GetString("TASK_RESULT_FAILED_ALREADY_UP_TO_DATE");
-                case TaskResult.FailedAutoUpdateBom:
+                case TaskResult.FailedAutoUpdateBOM:
                     return genResMgr.GetString("TASK_RESULT_FAILED_AUTO_UPDATE_BOM");
                 case TaskResult.FailedBackup:
                     return genResMgr.GetString("TASK_RESULT_FAILED_BACKUP");
@@ -812,9 +812,9 @@ namespace DTSMonitor
                     return genResMgr.GetString("TASK_RESULT_FAILED_WRONG_CONFIGURATION_NAME");
                 case TaskResult.Succeeded:
                     return genResMgr.GetString("TASK_RESULT_SUCCEEDED");
-                case TaskResult.SucceededRenderWithErrors:
+                case TaskResult.SucceedRenderWithErrors:
                     return genResMgr.GetString("TASK_RESULT_SUCCEEDED_RENDER_WITH_ERRORS");
-                case TaskResult.SucceededRenderWithWarning:
+                case TaskResult.SucceedRenderWithWarning:
                     return genResMgr.GetString("TASK_RESULT_SUCCEEDED_RENDER_WITH_WARNING");
             }
             return null;
@@ -1253,10 +1253,10 @@ namespace DTSMonitor
                     filter = TaskFilter.Finished;
                     break;
                 case 2:
-                    filter = TaskFilter.Pending;
+                    filter = TaskFilter.Scheduled;
                     break;
                 case 3:
-                    filter = TaskFilter.Running;
+                    filter = TaskFilter.InProgress;
                     break;
             }
             if (connected)
@@ -1386,11 +1386,11 @@ namespace DTSMonitor
                     // Role default, replaced below by a saved override when there is one.
                     if (isCoordinator)
                     {
-                        stateOverride = NodeStateOverride.Pause;
+                        stateOverride = NodeStateOverride.Paused;
                     }
                     else
                     {
-                        stateOverride = NodeStateOverride.Idle;
+                        stateOverride = NodeStateOverride.Allowed;
                     }
                     object coordMachine = general.GetValue(DTSRegistry.RegCoordinatorMachine);
                     if (coordMachine != null)
@@ -1431,8 +1431,8 @@ namespace DTSMonitor
 
             var sm = DatabaseManager.StartupMode;
             // Either minimized startup mode checks the box.
-            if (sm == StartupMode.NoTasksWithMinimizedSolidWorks ||
-                sm == StartupMode.TasksWithMinimizedSolidWorks)
+            if (sm == StartupMode.MinimizedInactive ||
+                sm == StartupMode.MinimizedActive)
             {
                 this.runSWMinimized.Checked = true;
             }
@@ -1451,7 +1451,7 @@ namespace DTSMonitor
         /// </summary>
         private void UpdateNodeOverrideState(bool inform)
         {
-            if (stateOverride == NodeStateOverride.Pause)
+            if (stateOverride == NodeStateOverride.Paused)
             {
                 pauseTasksButton.Checked = true;
                 pauseTasksOnThisComputerToolStripMenuItem.Checked = true;
@@ -1459,7 +1459,7 @@ namespace DTSMonitor
                 allowTasksButton.Checked = false;
                 allowTasksOnThisComputerToolStripMenuItem.Checked = false;
             }
-            else if(stateOverride == NodeStateOverride.Idle)
+            else if(stateOverride == NodeStateOverride.Allowed)
             {
                 pauseTasksButton.Checked = false;
                 pauseTasksOnThisComputerToolStripMenuItem.Checked = false;
@@ -1505,11 +1505,11 @@ namespace DTSMonitor
             // Unchecking sends Resume rather than the opposite override.
             if (pauseTasksOnThisComputerToolStripMenuItem.Checked)
             {
-                stateOverride = NodeStateOverride.Pause;
+                stateOverride = NodeStateOverride.Paused;
             }
             else
             {
-                stateOverride = NodeStateOverride.Resume;
+                stateOverride = NodeStateOverride.None;
             }
             UpdateNodeOverrideState(true);
         }
@@ -1518,11 +1518,11 @@ namespace DTSMonitor
         {
             if (allowTasksOnThisComputerToolStripMenuItem.Checked)
             {
-                stateOverride = NodeStateOverride.Idle;
+                stateOverride = NodeStateOverride.Allowed;
             }
             else
             {
-                stateOverride = NodeStateOverride.Resume;
+                stateOverride = NodeStateOverride.None;
             }
             UpdateNodeOverrideState(true);
         }
@@ -2071,11 +2071,11 @@ namespace DTSMonitor
             // As with the tray item, Checked already holds the new state.
             if (pauseTasksButton.Checked)
             {
-                stateOverride = NodeStateOverride.Pause;
+                stateOverride = NodeStateOverride.Paused;
             }
             else
             {
-                stateOverride = NodeStateOverride.Resume;
+                stateOverride = NodeStateOverride.None;
             }
             UpdateNodeOverrideState(true);
         }
@@ -2084,11 +2084,11 @@ namespace DTSMonitor
         {
             if (allowTasksButton.Checked)
             {
-                stateOverride = NodeStateOverride.Idle;
+                stateOverride = NodeStateOverride.Allowed;
             }
             else
             {
-                stateOverride = NodeStateOverride.Resume;
+                stateOverride = NodeStateOverride.None;
             }
             UpdateNodeOverrideState(true);
         }
@@ -2490,12 +2490,12 @@ namespace DTSMonitor
                         errorMessages += string.Format(this.genResMgr.GetString("MSG_PORT_FAILURE_INVALID_RANGE"),
                             port.Key, port.Value.PortNumber);
                     }
-                    else if (port.Value.PortState == PortState.PortNotFound)
+                    else if (port.Value.PortState == PortState.NotFound)
                     {
                         errorMessages += string.Format(this.genResMgr.GetString("MSG_PORT_FAILURE_NOT_FOUND"),
                             port.Key, port.Value.PortNumber);
                     }
-                    if (port.Value.PortState != PortState.Success)
+                    if (port.Value.PortState != PortState.Valid)
                     {
                         errorMessages += "\n";
                     }
@@ -2546,11 +2546,11 @@ namespace DTSMonitor
         {
             if (this.runSWMinimized.Checked)
             {
-                DatabaseManager.StartupMode = StartupMode.NoTasksWithMinimizedSolidWorks;
+                DatabaseManager.StartupMode = StartupMode.MinimizedInactive;
             }
             else
             {
-                DatabaseManager.StartupMode = StartupMode.NoTasksWithNormalSolidWorks;
+                DatabaseManager.StartupMode = StartupMode.NormalInactive;
             }
         }
 

@@ -83,7 +83,7 @@ namespace DTSMonitor
 
         private static void RunnerService()
         {
-            using (ServiceHost runnerService = ServiceHost<RunnerService, IRunnerService>.GetServiceHost(ServiceType.TcpStream))
+            using (ServiceHost runnerService = ServiceHost<RunnerService, IRunnerService>.GetServiceHost(ServiceType.Runner))
             {
                 runnerService.Open(); // start service
 

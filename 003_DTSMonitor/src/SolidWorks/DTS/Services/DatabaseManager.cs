@@ -422,7 +422,7 @@ namespace SolidWorks.DTS.Services
 		public static bool RemoveTasks(string source)
 		{
 			//Get the list of tasks
-			string stateDone = Convert.ToInt32(TaskState.IsDone).ToString();
+			string stateDone = Convert.ToInt32(TaskState.Completed).ToString();
 			string tasksQuery = string.Format("SELECT Id FROM TaskBatches B, Tasks T WHERE B.TaskId = T.Id AND Status = {0} ORDER BY Id", stateDone);
 			SQLiteConnection conn = new SQLiteConnection(source);
 			SQLiteCommand cmd = new SQLiteCommand(tasksQuery, conn);

@@ -38,7 +38,7 @@ namespace SolidWorks.DTS.Services
             node = null;
             coordinator = "";
             connected = false;
-            overrideState = NodeStateOverride.Running;
+            overrideState = NodeStateOverride.None;
             log = new Log(DTSSettings.EventLogSourceRunner);
             ReadDataSources();
             taskRunner = new TaskRunner(log);
@@ -75,10 +75,10 @@ namespace SolidWorks.DTS.Services
         private bool IsFree()
         {
             // Suspended is checked first, so it wins over everything else, including idleness.
-            if (overrideState == NodeStateOverride.Suspended) return false;
+            if (overrideState == NodeStateOverride.Paused) return false;
             // OverdrivenState makes the node free whether or not the machine is idle or the runner
             // is busy.
-            if (overrideState == NodeStateOverride.OverdrivenState) return true;
+            if (overrideState == NodeStateOverride.Allowed) return true;
             return idleMonitor.IsIdle() && taskRunner.IsFree();
         }
 
@@ -93,7 +93,7 @@ namespace SolidWorks.DTS.Services
             {
                 // The coordinator is told Busy with the task id before the task starts, so it does
                 // not send a second task in the meantime.
-                UpdateNodeStatus(NodeState.Busy, task.InternalId);
+                UpdateNodeStatus(NodeState.Processing, task.InternalId);
                 taskRunner.RunAtomTask(task);
                 lock (this)
                 {
@@ -341,7 +341,7 @@ namespace SolidWorks.DTS.Services
             // Since the runner service just starts up it assumes itself to be in the busy state.
             // Once the client setts his overriden state it may change to the free state.
             if (connected)
-                if (node.Status != NodeState.Busy)
+                if (node.Status != NodeState.Processing)
                 {
                     // A Busy node keeps its state until its task finishes. Only non-busy nodes are
                     // switched between Free and Running here.
@@ -373,7 +373,7 @@ namespace SolidWorks.DTS.Services
                 // update it's state w/o having involved the coordinator.
                 // Any local tasks may only be run if the node is in the Free state.
                 // Local tasks don't have to be reported to the coordinator, the runner node handles them on its own.
-                UpdateNodeStatus(NodeState.Free, 0);
+                UpdateNodeStatus(NodeState.Idle, 0);
             }
             else
             {
@@ -386,7 +386,7 @@ namespace SolidWorks.DTS.Services
                     // running machine does not keep it open.
                     taskRunner.CloseInstance();
                 }
-                UpdateNodeStatus(NodeState.Running, 0);
+                UpdateNodeStatus(NodeState.Busy, 0);
             }
         }
 
@@ -479,13 +479,13 @@ namespace SolidWorks.DTS.Services
             node = new Node();
             node.Machine = DTSSettings.MachineName;
             node.User = user;
-            node.Status = NodeState.Running;
+            node.Status = NodeState.Busy;
             node.CoresCPU = numCores;
             // The summed capacity in bytes is converted to GiB. For example, 17179869184 bytes
             // becomes 16.0.
             node.SizeRAM = ram / (1024.0 * 1024 * 1024);
             // Any width other than 64, including 0 after a failed query, is treated as x86.
-            node.ArchitectureCPU = architecture == 64 ? ComputerArchitecture.x64 : ComputerArchitecture.x86;
+            node.ArchitectureCPU = architecture == 64 ? ComputerArchitecture.X64 : ComputerArchitecture.X86;
             // This node is the coordinator when the machine name matches the coordinator name,
             // ignoring case.
             node.Coordinator = (string.Compare(node.Machine, coordinator, true) == 0);
@@ -762,15 +762,15 @@ namespace SolidWorks.DTS.Services
         {
             // disable spatters in the event log, if jounral logging is off,
             // or if DTSLog is desabled.
-            IEventPriority_e priority = IEventPriority_e.EVENT_PRIORITY_NORMAL;
+            IEventPriority_e priority = IEventPriority_e.epEXTERNAL;
             // Nothing is read when the log does not write this priority.
             if (!(log.IsLogging(priority))) return false;
 
             // successful execution, execution canceled by the user or some software problems on the client side.
-            if (report.Result == TaskResult.Successful   ||
+            if (report.Result == TaskResult.Succeeded   ||
                 report.Result == TaskResult.Cancelled    ||
-                report.Result == TaskResult.RunnerAborted ||
-                report.Result == TaskResult.TimeOut      ||
+                report.Result == TaskResult.Aborted ||
+                report.Result == TaskResult.FailedTimeout      ||
                 report.Result == TaskResult.Restarted)    return false;
 
             // only these task states are journaled.

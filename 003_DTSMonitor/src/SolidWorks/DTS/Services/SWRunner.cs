@@ -156,18 +156,19 @@ namespace SolidWorks.DTS.Services
             processStartInfo.FileName = swExecutablePath;
             switch (DatabaseManager.StartupMode)
             {
-                case StartupMode.Visible:
+                case StartupMode.NormalActive:
+                case StartupMode.NormalInactive:
                     {
                         processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
                         break;
                     }
-                case StartupMode.Invisible:
+                case StartupMode.MinimizedActive:
+                case StartupMode.MinimizedInactive:
                     {
                         processStartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                         break;
                     }
-                case StartupMode.Background:
-                case StartupMode.Background_UseSWVGA:
+                case StartupMode.Default:
                     {
                         processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
                         break;
@@ -233,8 +234,8 @@ namespace SolidWorks.DTS.Services
             do
             {
                 // check if running object exists
-                Ole32.GetRunningObjectTable(0, ref pprot);
-                Ole32.CreateItemMoniker(null, lppszDisplayName, ref ppmk);
+                Ole32.GetRunningObjectTable(0, out pprot);
+                Ole32.CreateItemMoniker(null, lppszDisplayName, out ppmk);
                 Thread.Sleep(1000);
                 pprot.GetObject(ppmk, out ppvObject);
             }
@@ -421,7 +422,7 @@ namespace SolidWorks.DTS.Services
             report = new ExecutionReport();
             report.Initiator = task.Creator;
             report.Id = task.InternalId;
-            report.Status = TaskState.Working;
+            report.Status = TaskState.InProgress;
             report.Version = task.Version;
             report.Started = task.Started;
 
@@ -464,8 +465,8 @@ namespace SolidWorks.DTS.Services
 
             if (!GetWorkingDir(out workingDir))
             {
-                report.Result = TaskResult.UpdatingDirectoryError;
-                report.Status = TaskState.Warning;
+                report.Result = TaskResult.FailedNoDataDir;
+                report.Status = TaskState.Completed;
                 return report;
             }
 
@@ -513,39 +514,39 @@ namespace SolidWorks.DTS.Services
                 if (!conversionTask.UpdateDocument(task.Filename, ref errorDescription))
                 {
                     report.Result = GetTaskResult(errorDescription.ToLower());
-                    if (report.Result == TaskResult.AlreadyUpToDate)
+                    if (report.Result == TaskResult.FailedAlreadyUpToDate)
                     {
                         // AlreadyUpToDate on a retried task means an earlier attempt did the
                         // conversion, so it is reported as Success.
                         if (task.Retried > 0)
                         {
-                            report.Result = TaskResult.Success;
+                            report.Result = TaskResult.Succeeded;
                         }
-                        report.Status = TaskState.Success;
+                        report.Status = TaskState.Completed;
                     }
                     else
                     {
-                        report.Status = TaskState.Warning;
+                        report.Status = TaskState.Completed;
                     }
                 }
                 else
                 {
-                    report.Result = TaskResult.Success;
-                    report.Status = TaskState.Success;
+                    report.Result = TaskResult.Succeeded;
+                    report.Status = TaskState.Completed;
                 }
                 // With UpdateConverted set, the status is always Success, whatever the result
                 // code.
                 if (bUpdateAll)
                 {
-                    report.Status = TaskState.Success;
+                    report.Status = TaskState.Completed;
                 }
 
                 ReadWarnings(ref report, warningFile);
                 // A successful result becomes SuccessWithWarnings when the warning file held any
                 // "warning:" lines.
-                if ((report.Result == TaskResult.Success) && (report.Warnings.Length > 0))
+                if ((report.Result == TaskResult.Succeeded) && (report.Warnings.Length > 0))
                 {
-                    report.Result = TaskResult.SuccessWithWarnings;
+                    report.Result = TaskResult.CompletedWithWarning;
                 }
 
                 sldWorks.CloseAllDocuments(true);
@@ -557,7 +558,7 @@ namespace SolidWorks.DTS.Services
             catch (Exception e)
             {
                 log.WriteError(e);
-                report.Result = TaskResult.UnexpectedError;
+                report.Result = TaskResult.FailedUnexpected;
                 report.Status = TaskState.Failed;
             }
 
@@ -613,27 +614,27 @@ namespace SolidWorks.DTS.Services
         {
             if (error.IndexOf("marked as read only") != -1)
             {
-                return TaskResult.FileIsReadOnly;
+                return TaskResult.FailedFileReadOnly;
             }
             if (error.IndexOf("locked by another user") != -1)
             {
-                return TaskResult.FileIsLocked;
+                return TaskResult.FailedFileLocked;
             }
             if (error.IndexOf("view-only restriction") != -1)
             {
-                return TaskResult.ViewOnlyRestriction;
+                return TaskResult.FailedFileViewOnly;
             }
             if (error.IndexOf("a wrong configuration name") != -1)
             {
-                return TaskResult.WrongConfigurationName;
+                return TaskResult.FailedWrongConfigurationName;
             }
             if ((error.IndexOf("can not load or run cosmosworks") != -1) || (error.IndexOf("unknown failed condition in cosmosworks") != -1))
             {
-                return TaskResult.CosmosWorksUnavailable;
+                return TaskResult.FailedRunCosmosWorks;
             }
             if (error.IndexOf("unable to find updating directory") != -1)
             {
-                return TaskResult.UpdatingDirectoryError;
+                return TaskResult.FailedNoDataDir;
             }
             if (error.IndexOf("unable to create sldworks.application") != -1)
             {
@@ -641,37 +642,37 @@ namespace SolidWorks.DTS.Services
             }
             if (error.IndexOf("unable to create swbackofficecore") != -1)
             {
-                return TaskResult.SWBOCoreError;
+                return TaskResult.FailedRunCore;
             }
             if (error.IndexOf("document failed to open in solidworks") != -1)
             {
-                return TaskResult.CorruptedFileError;
+                return TaskResult.FailedOpenInSW;
             }
             if (error.IndexOf("document not found") != -1)
             {
-                return TaskResult.FileNotFound;
+                return TaskResult.FailedDocumentNotFound;
             }
             if (error.IndexOf("unable to create swdocumentmgr") != -1)
             {
-                return TaskResult.SWDocMgrUnavailable;
+                return TaskResult.FailedSWDocumentMgrInvalid;
             }
 
             // the result might produce the following ...
             if (error.IndexOf("already up to date") != -1)
             {
-                return TaskResult.AlreadyUpToDate;
+                return TaskResult.FailedAlreadyUpToDate;
             }
             if (error.IndexOf("future version") != -1)
             {
-                return TaskResult.FutureVersion;
+                return TaskResult.FailedFutureVersion;
             }
             if (error.IndexOf("swdocumentmgr") != -1)
             {
-                return TaskResult.SWDocMgrUnavailable;
+                return TaskResult.FailedSWDocumentMgrInvalid;
             }
             if (error.IndexOf("failed file update") != -1)
             {
-                return TaskResult.FailedFileUpdate;
+                return TaskResult.FailedSolidWorksUpdate;
             }
             if (error.IndexOf("model too large") != -1)
             {
@@ -687,31 +688,31 @@ namespace SolidWorks.DTS.Services
             }
             if (error.IndexOf("source folder not found") != -1)
             {
-                return TaskResult.UpdatingDirectoryError;
+                return TaskResult.FailedNoDataDir;
             }
             if (error.IndexOf("source file not found") != -1)
             {
-                return TaskResult.CorruptedFileError;
+                return TaskResult.FailedOpenInSW;
             }
             if (error.IndexOf("future version") != -1)
             {
-                return TaskResult.FutureVersion;
+                return TaskResult.FailedFutureVersion;
             }
             if (error.IndexOf("non-solidworks document") != -1)
             {
-                return TaskResult.InvalidDocType;
+                return TaskResult.FailedNonSWDocument;
             }
             if (error.IndexOf("already up to date") != -1)
             {
-                return TaskResult.AlreadyUpToDate;
+                return TaskResult.FailedAlreadyUpToDate;
             }
             if (error.IndexOf("document version missing") != -1)
             {
-                return TaskResult.MissingDocVersion;
+                return TaskResult.FailedMissingDocumentVersion;
             }
             if (error.IndexOf("sw version missing") != -1)
             {
-                return TaskResult.MissingSWVersion;
+                return TaskResult.FailedMissingSWVersion;
             }
             if (error.IndexOf("file is missing references") != -1)
             {
@@ -719,7 +720,7 @@ namespace SolidWorks.DTS.Services
             }
             if (error.IndexOf("unable to set auto-update bom") != -1)
             {
-                return TaskResult.AutoUpdateBOMError;
+                return TaskResult.FailedAutoUpdateBOM;
             }
 
             return TaskResult.Failed;

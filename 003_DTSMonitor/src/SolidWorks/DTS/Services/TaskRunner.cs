@@ -189,7 +189,7 @@ namespace SolidWorks.DTS.Services
 
         private ParameterizedThreadStart GetTaskDelegate(AtomTask task)
         {
-            if (task.Type == TaskType.Conversion)
+            if (task.Type == TaskType.FileConversion)
             {
                 return new ParameterizedThreadStart(this.RunConversionTask);
             }
