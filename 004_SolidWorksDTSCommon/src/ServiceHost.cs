@@ -36,7 +36,8 @@ namespace SolidWorks.DTS.Common
             host.Description.Behaviors.Add(smb);
             
             // Metadata is published over TCP under the service address with /mex appended.
-            var mexBinding = MetadataExchangeBindings.CreateMexTcpBinding();
+            // It shares the service endpoint's binding object: Mono's net.tcp shares one port only then.
+            var mexBinding = host.Description.Endpoints[0].Binding;
 
             var address = endpointUri.ToString()+"/mex";
    
