@@ -53,7 +53,8 @@ namespace SolidWorks.DTS.Services
         public void SetRequested()
         {
             // Timeout is in seconds, so 90 gives 90000 ms. A period of Infinite makes the timer
-            // fire once.
+            // fire once. A timer left from an earlier run is dropped so it cannot time out this one.
+            Dispose();
             requestTimer = new Timer(RequestExecutionTimeout, null, task.Timeout * 1000, Timeout.Infinite);
             pending = false;
         }
@@ -61,6 +62,7 @@ namespace SolidWorks.DTS.Services
         public void SetOverrided()
         {
             // Restarts the timer and keeps the request pending, counting one more retry.
+            Dispose();
             requestTimer = new Timer(RequestExecutionTimeout, null, task.Timeout * 1000, Timeout.Infinite);
             pending = true;
             retried++;

@@ -14,7 +14,7 @@ namespace SolidWorks.DTS.Services
 	/// <summary>
 	/// Handles all of the queries for interfacing with the back office database.
 	/// </summary>
-	public class DatabaseManager
+	public partial class DatabaseManager
 	{
 		// For writing to the log file.
 		private Log log;
