@@ -88,6 +88,30 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
+        /// Under Mono a duplex channel that could not connect is made again by Abort, which then
+        /// throws the same error; such a channel has nothing to abort.
+        /// </summary>
+        public new void Abort()
+        {
+            try
+            {
+                base.Abort();
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Under Mono, closing a duplex channel waits out the close timeout for its callback loop
+        /// and then throws; every call on it has returned by then, so the channel is aborted.
+        /// </summary>
+        public new void Close()
+        {
+            Abort();
+        }
+
+        /// <summary>
         /// Each member forwards to the channel, so faults and timeouts reach the caller as WCF
         /// exceptions.
         /// </summary>
