@@ -56,7 +56,8 @@ namespace DTS
             {
                 file = Path.Combine(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SolidWorks"), GetSWVersionString()), "BackOffice.db");
             }
-            return String.Format("Data Source={0}", file);
+            // Enlist=False: under Mono, threads that opened a WCF channel carry an ambient transaction that never commits.
+            return String.Format("Data Source={0};Enlist=False", file);
         }
 
         private static string GetSetupValue(int year, string name)

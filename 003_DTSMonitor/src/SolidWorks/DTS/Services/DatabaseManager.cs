@@ -32,7 +32,9 @@ namespace SolidWorks.DTS.Services
 		//Uses the given data source instead of the back office database.
 		public DatabaseManager(string dataSource, Log log)
 		{
-			this.dataSource = dataSource;
+			// Mono's WCF leaves a never-completed ambient transaction on threads that open channels;
+			// a connection enlisted in it would never commit.
+			this.dataSource = dataSource + ";Enlist=False";
 			this.log = log;
 		}
 
