@@ -14,7 +14,8 @@ namespace SolidWorks.DTS.Services
 	/// DTSSettings.DatabaseLocation (made from DTS.sql). A task is a row of Tasks: Id is its
 	/// InternalId, HostId the host's Id, BatchId 0 for a batch or its batch's Id for an atom, Status
 	/// its state; Data holds the task whole as data-contract XML (a batch without its atoms).
-	/// Every member runs in one transaction; a database error is logged and gives the fallback.
+	/// Every member runs in one transaction of its own (never enlisted in the caller's ambient
+	/// transaction); a database error is logged and gives the fallback.
 	/// </summary>
 	public partial class DatabaseManager
 	{
@@ -25,7 +26,7 @@ namespace SolidWorks.DTS.Services
 		{
 			try
 			{
-				using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + DTSSettings.DatabaseLocation))
+				using (SQLiteConnection conn = new SQLiteConnection("Enlist=False;Data Source=" + DTSSettings.DatabaseLocation))
 				{
 					conn.Open();
 					using (SQLiteTransaction tr = conn.BeginTransaction())

@@ -513,7 +513,7 @@ namespace SolidWorks.DTS.Services
                 if (atomTask != null)
                 {
 					UpdateTaskStatus(atomTask);
-					statusReport.Joined[0] = atomTask.Id;
+					statusReport.Joined = new int[] { atomTask.Id };
 				}
 			}
 		}
