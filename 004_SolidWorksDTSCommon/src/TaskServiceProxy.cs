@@ -75,6 +75,21 @@ namespace SolidWorks.DTS.Common
             }
         }
 
+        /// <summary>
+        /// Under Mono a channel that could not connect is made again by Abort, which then throws
+        /// the same error; such a channel has nothing to abort.
+        /// </summary>
+        public new void Abort()
+        {
+            try
+            {
+                base.Abort();
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+            }
+        }
+
         #region ITaskService Members
 
         public BatchTask[] GetDistributedBatches(TaskFilter filter)
