@@ -205,10 +205,8 @@ namespace SolidWorks.DTS.Services
 		/// </summary>
 		public List<int> TerminateTask(BatchTask batch, ref List<int> stoppedTasks)
 		{
-			List<int> stopped = new List<int>();
-			List<int> terminated = Query(conn =>
+			return Terminate(stoppedTasks, (conn, ids, stopped) =>
 			{
-				List<int> ids = new List<int>();
 				BatchTask stored = ReadOne<BatchTask>(conn, SelectTasks + "Id = @p0 AND BatchId = 0 AND" + Unended, batch.InternalId);
 				if (stored != null)
 				{
@@ -221,23 +219,28 @@ namespace SolidWorks.DTS.Services
 						Terminate(conn, atom, ids, stopped);
 					}
 				}
-				return ids;
-			}, null);
-			stoppedTasks.AddRange(stopped);
-			return terminated;
+			});
 		}
 
 		public List<int> TerminateTask(AtomTask atom, ref List<int> stoppedTasks)
 		{
-			List<int> stopped = new List<int>();
-			List<int> terminated = Query(conn =>
+			return Terminate(stoppedTasks, (conn, ids, stopped) =>
 			{
-				List<int> ids = new List<int>();
 				AtomTask stored = ReadOne<AtomTask>(conn, SelectTasks + "Id = @p0 AND" + Unended, atom.InternalId);
 				if (stored != null)
 				{
 					Terminate(conn, stored, ids, stopped);
 				}
+			});
+		}
+
+		private List<int> Terminate(List<int> stoppedTasks, Action<SQLiteConnection, List<int>, List<int>> work)
+		{
+			List<int> stopped = new List<int>();
+			List<int> terminated = Query(conn =>
+			{
+				List<int> ids = new List<int>();
+				work(conn, ids, stopped);
 				return ids;
 			}, null);
 			stoppedTasks.AddRange(stopped);

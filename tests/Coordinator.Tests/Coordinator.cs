@@ -57,7 +57,9 @@ namespace SolidWorks.DTS.Services.Tests
 
         public Coordinator()
         {
-            if (File.Exists(DTSSettings.DatabaseLocation)) File.Move(DTSSettings.DatabaseLocation, saved);
+            // A .saved file left by an interrupted run is the one to put back.
+            if (!File.Exists(saved) && File.Exists(DTSSettings.DatabaseLocation)) File.Move(DTSSettings.DatabaseLocation, saved);
+            File.Delete(DTSSettings.DatabaseLocation);
             try
             {
                 Assert.True(DatabaseManager.EnsureCoordinatorDBExistence());
