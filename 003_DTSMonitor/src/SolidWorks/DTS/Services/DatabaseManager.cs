@@ -34,7 +34,9 @@ namespace SolidWorks.DTS.Services
 		{
 			// Mono's WCF leaves a never-completed ambient transaction on threads that open channels;
 			// a connection enlisted in it would never commit.
-			this.dataSource = dataSource + ";Enlist=False";
+			SQLiteConnectionStringBuilder builder = new SQLiteConnectionStringBuilder(dataSource);
+			builder.Enlist = false;
+			this.dataSource = builder.ConnectionString;
 			this.log = log;
 		}
 
