@@ -104,7 +104,7 @@ namespace swScheduler
                     atom.Filename = files[i];
                     SQLiteCommand cmd = new SQLiteCommand("INSERT INTO TaskListTable (TaskID, TaskFileID, Status) VALUES (@id, @id, @status)", conn, tr);
                     cmd.Parameters.AddWithValue("@id", atom.Id);
-                    cmd.Parameters.AddWithValue("@status", (int)TaskState.Queued);
+                    cmd.Parameters.AddWithValue("@status", (int)TaskState.Scheduled);
                     cmd.ExecuteNonQuery();
                     batch.AddAtomTask(atom);
                 }
