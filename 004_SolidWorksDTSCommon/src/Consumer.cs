@@ -12,6 +12,8 @@ namespace SolidWorks.DTS.Common
             eventArray[0] = consumeEvent;
             eventArray[1] = exitEvent;
             consumerThread = new Thread(consumer);
+            // A waiting consumer does not keep a stopped service's process alive.
+            consumerThread.IsBackground = true;
         }
         public EventWaitHandle ConsumeEvent
         {
