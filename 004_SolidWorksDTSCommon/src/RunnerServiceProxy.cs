@@ -103,6 +103,25 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
+        /// Under Mono the channel connects when it is made, and a refused or unknown endpoint
+        /// comes as a SocketException; callers handle it as WCF reports it, a CommunicationException.
+        /// </summary>
+        private new IRunnerService Channel
+        {
+            get
+            {
+                try
+                {
+                    return base.Channel;
+                }
+                catch (System.Net.Sockets.SocketException e)
+                {
+                    throw new EndpointNotFoundException(e.Message, e);
+                }
+            }
+        }
+
+        /// <summary>
         /// Under Mono, closing a duplex channel waits out the close timeout for its callback loop
         /// and then throws; every call on it has returned by then, so the channel is aborted.
         /// </summary>

@@ -90,6 +90,25 @@ namespace SolidWorks.DTS.Common
             }
         }
 
+        /// <summary>
+        /// Under Mono the channel connects when it is made, and a refused or unknown endpoint
+        /// comes as a SocketException; callers handle it as WCF reports it, a CommunicationException.
+        /// </summary>
+        private new ITaskService Channel
+        {
+            get
+            {
+                try
+                {
+                    return base.Channel;
+                }
+                catch (System.Net.Sockets.SocketException e)
+                {
+                    throw new EndpointNotFoundException(e.Message, e);
+                }
+            }
+        }
+
         #region ITaskService Members
 
         public BatchTask[] GetDistributedBatches(TaskFilter filter)
