@@ -45,8 +45,8 @@ namespace Monitor.Tests
             Host = ServiceHost<RunnerService, IRunnerService>.GetServiceHost(ServiceType.Runner);
             Host.Open();
             Proxy = RunnerServiceProxy.Create(new Callback());
-            // Nothing answers: under Mono the refused connection comes back as a fault, yet the node is set up.
-            try { Assert.False(Proxy.ConnectTo("alice", "localhost")); } catch (FaultException) { }
+            // Nothing answers: the connection is refused, yet the node is set up.
+            Assert.False(Proxy.ConnectTo("alice", "localhost"));
             Db = MakeBackOffice("a.db");
             OtherDb = MakeBackOffice("b.db");
             Proxy.AddDataSource("Data Source=" + OtherDb, "27.0");
