@@ -123,10 +123,18 @@ namespace SolidWorks.DTS.Common
 
         /// <summary>
         /// Under Mono, closing a duplex channel waits out the close timeout for its callback loop
-        /// and then throws; every call on it has returned by then, so the channel is aborted.
+        /// and then throws. The close is started, so the service ends the session, and the channel
+        /// is aborted after a short wait; every call on it has returned by then.
         /// </summary>
         public new void Close()
         {
+            try
+            {
+                InnerDuplexChannel.Close(System.TimeSpan.FromMilliseconds(200));
+            }
+            catch (System.Exception)
+            {
+            }
             Abort();
         }
 

@@ -17,8 +17,8 @@ namespace SolidWorks.DTS.Common.Tests
 
         public bool DistributeTask(BatchTask task) { Batch = task; return true; }
         public void AddDataSource(string dataSource, string version) { DataSource = dataSource; Version = version; }
-        public bool IsConnected() { return false; }
-        public bool DeleteTasks(int[] tasks) { return false; }
+        public bool IsConnected() { return true; }
+        public bool DeleteTasks(int[] tasks) { return tasks.Length == 2; }
         public PowerTask RunPowerTask(PowerTask task) { return task; }
         public bool RunAtomTask(AtomTask task) { return false; }
         public void AbortTask() { }
@@ -75,6 +75,8 @@ namespace SolidWorks.DTS.Common.Tests
             try
             {
                 Assert.True(application.DistributeTask(MakeBatch()));
+                Assert.True(application.IsConnected());
+                Assert.True(application.DeleteTasks(new int[] { 11, 12 }));
             }
             finally
             {
