@@ -68,6 +68,37 @@ namespace SolidWorks.DTS.Common
             return result;
         }
 
+        /// <summary>
+        /// Under Mono a channel connects when it is made, and a refused or unknown endpoint comes
+        /// as a SocketException; callers handle it as WCF reports it, a CommunicationException.
+        /// </summary>
+        public static T Connect<T>(Func<T> channel)
+        {
+            try
+            {
+                return channel();
+            }
+            catch (System.Net.Sockets.SocketException e)
+            {
+                throw new EndpointNotFoundException(e.Message, e);
+            }
+        }
+
+        /// <summary>
+        /// Under Mono a channel that could not connect is made again by Abort, which then throws
+        /// the same error; such a channel has nothing to abort.
+        /// </summary>
+        public static void Abort(Action abort)
+        {
+            try
+            {
+                abort();
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+            }
+        }
+
         public static int MaxItemsInObjectGraph
         {
             get { return 2097152; }

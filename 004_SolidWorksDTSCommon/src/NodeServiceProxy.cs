@@ -78,37 +78,17 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// Under Mono a channel that could not connect is made again by Abort, which then throws
-        /// the same error; such a channel has nothing to abort.
+        /// Abort and the channel go through DTSEndpoint, which turns Mono's connection errors into
+        /// what WCF reports.
         /// </summary>
         public new void Abort()
         {
-            try
-            {
-                base.Abort();
-            }
-            catch (System.Net.Sockets.SocketException)
-            {
-            }
+            DTSEndpoint.Abort(base.Abort);
         }
 
-        /// <summary>
-        /// Under Mono the channel connects when it is made, and a refused or unknown endpoint
-        /// comes as a SocketException; callers handle it as WCF reports it, a CommunicationException.
-        /// </summary>
         private new INodeService Channel
         {
-            get
-            {
-                try
-                {
-                    return base.Channel;
-                }
-                catch (System.Net.Sockets.SocketException e)
-                {
-                    throw new EndpointNotFoundException(e.Message, e);
-                }
-            }
+            get { return DTSEndpoint.Connect(() => base.Channel); }
         }
 
         public Node[] GetNodes()
