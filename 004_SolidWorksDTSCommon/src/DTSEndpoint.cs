@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Net.Security;
@@ -96,6 +97,43 @@ namespace SolidWorks.DTS.Common
             }
             catch (System.Net.Sockets.SocketException)
             {
+            }
+        }
+
+        /// <summary>
+        /// Under Mono a net.tcp listener now and then accepts a connection and never answers its
+        /// preamble, and the client's open waits for that answer with no time limit: the call hangs,
+        /// or ends in an IOException once the dropped socket is finalized. Nothing has been sent by
+        /// then, so the open is run on a task and waited for; a proxy not opened within 5 s, or whose
+        /// open ended in an IOException, is aborted and made again, three tries in all. A refused
+        /// endpoint is not retried: its proxy goes back unopened and the caller's call reports it.
+        /// </summary>
+        public static T Open<T>(Func<T> create) where T : ICommunicationObject
+        {
+            T proxy = create();
+            for (int tries = 1; ; tries++)
+            {
+                System.Threading.Tasks.Task open = System.Threading.Tasks.Task.Run(() => proxy.Open());
+                try
+                {
+                    if (open.Wait(TimeSpan.FromSeconds(5)))
+                    {
+                        return proxy;
+                    }
+                }
+                catch (AggregateException e)
+                {
+                    if (!(e.InnerException is IOException))
+                    {
+                        return proxy;
+                    }
+                }
+                Abort(proxy.Abort);
+                if (tries == 3)
+                {
+                    return proxy;
+                }
+                proxy = create();
             }
         }
 

@@ -12,14 +12,14 @@ namespace SolidWorks.DTS.Common
     {
         public static NodeServiceProxy Create()
         {
-            return new NodeServiceProxy(DTSEndpoint.GetBinding(),
-                DTSEndpoint.GetEndpointAddress(ServiceType.Node));
+            return DTSEndpoint.Open(() => new NodeServiceProxy(DTSEndpoint.GetBinding(),
+                DTSEndpoint.GetEndpointAddress(ServiceType.Node)));
         }
 
         public static NodeServiceProxy Create(String machine)
         {
-            return new NodeServiceProxy(DTSEndpoint.GetBinding(),
-                DTSEndpoint.GetEndpointAddress(machine, ServiceType.Node));
+            return DTSEndpoint.Open(() => new NodeServiceProxy(DTSEndpoint.GetBinding(),
+                DTSEndpoint.GetEndpointAddress(machine, ServiceType.Node)));
         }
 
         /// <summary>
@@ -27,8 +27,8 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public static NodeServiceProxy CreateFast(String machine)
         {
-            return new NodeServiceProxy(DTSEndpoint.GetFastBinding(),
-                DTSEndpoint.GetEndpointAddress(machine, ServiceType.Node));
+            return DTSEndpoint.Open(() => new NodeServiceProxy(DTSEndpoint.GetFastBinding(),
+                DTSEndpoint.GetEndpointAddress(machine, ServiceType.Node)));
         }
 
         /// <summary>

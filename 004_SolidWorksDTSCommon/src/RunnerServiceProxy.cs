@@ -18,9 +18,9 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public static RunnerServiceProxy Create(IRunnerServiceCallback callback)
         {
-            return new RunnerServiceProxy(callback,
+            return DTSEndpoint.Open(() => new RunnerServiceProxy(callback,
                                           DTSEndpoint.GetBinding(), 
-                                          DTSEndpoint.GetEndpointAddress(ServiceType.Runner));
+                                          DTSEndpoint.GetEndpointAddress(ServiceType.Runner)));
         }
 
        /// <summary>
@@ -28,9 +28,9 @@ namespace SolidWorks.DTS.Common
        /// </summary>
        public static RunnerServiceProxy Create(IRunnerServiceCallback callback, string machine)
         {
-               return new RunnerServiceProxy(callback,
+               return DTSEndpoint.Open(() => new RunnerServiceProxy(callback,
                                              DTSEndpoint.GetBinding(),
-                                             DTSEndpoint.GetEndpointAddress(machine, ServiceType.Runner));
+                                             DTSEndpoint.GetEndpointAddress(machine, ServiceType.Runner)));
         }
 
        /// <summary>
@@ -38,9 +38,9 @@ namespace SolidWorks.DTS.Common
        /// </summary>
        public static RunnerServiceProxy CreateFast(IRunnerServiceCallback callback, string machine)
        {
-           return new RunnerServiceProxy(callback,
+           return DTSEndpoint.Open(() => new RunnerServiceProxy(callback,
                                          DTSEndpoint.GetFastBinding(),
-                                         DTSEndpoint.GetEndpointAddress(machine, ServiceType.Runner));
+                                         DTSEndpoint.GetEndpointAddress(machine, ServiceType.Runner)));
        }
 
        /// <summary>

@@ -13,12 +13,12 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public static TaskServiceProxy Create()
         {
-            return new TaskServiceProxy(DTSEndpoint.GetBinding(), DTSEndpoint.GetEndpointAddress(ServiceType.Task));
+            return DTSEndpoint.Open(() => new TaskServiceProxy(DTSEndpoint.GetBinding(), DTSEndpoint.GetEndpointAddress(ServiceType.Task)));
         }
 
         public static TaskServiceProxy Create(string machine)
         {
-            return new TaskServiceProxy(DTSEndpoint.GetBinding(), DTSEndpoint.GetEndpointAddress(machine, ServiceType.Task));
+            return DTSEndpoint.Open(() => new TaskServiceProxy(DTSEndpoint.GetBinding(), DTSEndpoint.GetEndpointAddress(machine, ServiceType.Task)));
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using DTS;
 using SolidWorks.DTS.Common;
@@ -107,6 +110,24 @@ namespace SolidWorks.DTS.Common.Tests
             IDTSApplication application = new DTSClassFactory().GetApplication();
             Assert.False(application.DistributeTask(MakeBatch()));
             Assert.False(application.IsConnected());
+        }
+
+        [Fact]
+        public void ARunnerThatAcceptsAndNeverAnswersGivesFalseAfterThreeTries()
+        {
+            IDTSApplication application = new DTSClassFactory().GetApplication();
+            TcpListener silent = new TcpListener(IPAddress.Loopback, DTSSettings.Ports[DTSSettings.ServiceNameRunner].PortNumber);
+            silent.Start();
+            try
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                Assert.False(application.IsConnected());
+                Assert.InRange(watch.Elapsed.TotalSeconds, 14, 30);
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
 
         [Fact]
