@@ -49,12 +49,12 @@ namespace swScheduler
 
         /// <summary>
         /// Creates the back-office database from BackOffice.sql beside this program when the file
-        /// is missing.
+        /// is missing or empty (a node given this data source makes an empty file when it opens it).
         /// </summary>
         static void CreateDatabase(string source)
         {
             string file = new SQLiteConnectionStringBuilder(source).DataSource;
-            if (File.Exists(file))
+            if (File.Exists(file) && new FileInfo(file).Length > 0)
             {
                 return;
             }
