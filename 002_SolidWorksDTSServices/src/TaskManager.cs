@@ -477,9 +477,12 @@ namespace SolidWorks.DTS.Services
 			{
 				task = databaseMgr.ReadAtom(execReport.Id);
 				// An execution report for a Cancelling atom leaves the database untouched.
-				// HandleReport still forwards the report unchanged.
+				// HandleReport still forwards the report, with the atom's Id.
 				if (task.Status == TaskState.Terminated)
+				{
+					execReport.Id = task.Id;
 					return;
+				}
 
 				task.Status = report.Status;
 				task.Result = execReport.Result;

@@ -160,6 +160,17 @@ namespace SolidWorks.DTS.Services.Tests
         }
 
         [Fact]
+        public void ExecutionReportOfATerminatedAtomLeavesItTerminatedAndReachesTheInitiatorUnderItsHostId()
+        {
+            BatchTask batch = Distribute(1);
+            AtomTask atom = coordinator.Run(batch.Tasks[0]);
+            Assert.True(Tasks(p => p.TerminateTasks(new[] { atom.Id }, Creator)));
+            Finish(atom);
+            WaitFor(() => node.Received<ExecutionReport>().Any(r => r.Id == atom.Id));
+            Assert.Equal(TaskState.Terminated, Atoms(batch)[0].Status);
+        }
+
+        [Fact]
         public void SeriousFailureQuarantinesItsExecutorOnly()
         {
             Assert.True(Connect("node2", NodeState.Busy));
