@@ -3,6 +3,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.ServiceModel;
 using System.Xml;
+using DTS;
 using SolidWorks.DTS.Common;
 using SolidWorks.DTS.Services;
 using Xunit;
@@ -54,9 +55,10 @@ namespace Monitor.Tests
             Proxy.AddDataSource("Data Source=" + OtherDb, "26.0");
         }
 
-        private string MakeBackOffice(string name)
+        public string MakeBackOffice(string name)
         {
             string file = Path.Combine(Folder, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
             Exec(file, "CREATE TABLE TaskListTable (TaskID INTEGER PRIMARY KEY, TaskFileID INTEGER, Status INTEGER, ComputerName TEXT, ActStartTime TEXT, FinishTime TEXT);"
                 + "CREATE TABLE TaskLogTable (TaskID INTEGER, TaskLogNumber INTEGER, TaskLogTypeID INTEGER, TaskLog TEXT);"
                 + "CREATE TABLE TaskResultTable (TaskID INTEGER, FileID INTEGER, ConfigurationName TEXT, DrawingSheetName TEXT, FeatureCount INTEGER, FailedFeatureList TEXT,"
@@ -131,6 +133,17 @@ namespace Monitor.Tests
             Assert.True(runner.Proxy.Report(runner.Sent(new StatusReport { Status = TaskState.InProgress, Joined = new[] { 1, 2 } })));
             Assert.Equal(2L, Runner.Exec(runner.Db, string.Format("SELECT COUNT(*) FROM TaskListTable WHERE Status = {0} AND ComputerName = 'worker'", (int)TaskState.InProgress)));
             Assert.Equal(0L, Runner.Exec(runner.OtherDb, "SELECT COUNT(*) FROM TaskListTable WHERE ComputerName IS NOT NULL"));
+        }
+
+        [Fact]
+        public void StatusReportIsWrittenAfterTheStartupModeIsReadFromTheSameDatabase()
+        {
+            // The node's own back-office database, which a run reads its startup mode from, becomes her data source for 26.0.
+            string file = runner.MakeBackOffice(new SQLiteConnectionStringBuilder(DTSBackOffice.GetBackOfficeDatabaseSource()).DataSource);
+            Runner.Exec(file, "CREATE TABLE RegistryTable (RegistryId INTEGER, WorkingDir TEXT, StartupMode INTEGER); INSERT INTO RegistryTable VALUES (1, NULL, 1);");
+            runner.Proxy.AddDataSource("Data Source=" + file, "26.0");
+            Assert.Equal(StartupMode.NormalActive, DatabaseManager.StartupMode);
+            Assert.True(runner.Proxy.Report(runner.Sent(new StatusReport { Status = TaskState.InProgress, Joined = new[] { 1 }, Version = new ProductVersion(26, 0) })));
         }
 
         [Fact]

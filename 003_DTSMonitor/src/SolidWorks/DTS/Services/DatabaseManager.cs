@@ -60,6 +60,7 @@ namespace SolidWorks.DTS.Services
 						{
 							str = rdr.GetValue(0).ToString();
 						}
+						rdr.Close();
 					}
 				}
 				catch (Exception)
@@ -119,6 +120,7 @@ namespace SolidWorks.DTS.Services
 						{
 							num = int.Parse(rdr.GetValue(0).ToString());
 						}
+						rdr.Close();
 					}
 				}
 				catch (Exception)
