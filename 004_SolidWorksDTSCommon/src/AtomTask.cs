@@ -47,16 +47,18 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// Copies the batch, retry, file and result state of the source task.
+        /// Copies the batch, retry, file, add-in and result state of the source task; the lists
+        /// are copied, so edits to the copy's graph leave the source alone.
         /// </summary>
         public AtomTask(AtomTask atom) : base(atom)
         {
             batchId                             = atom.batchId;
             retried                             = atom.retried;
             filename                            = atom.filename;
-            dependencies = atom.dependencies;
-            parents = atom.parents;
-            refPaths = atom.refPaths;
+            m_disableAddins                     = atom.m_disableAddins;
+            dependencies = new List<int>(atom.dependencies);
+            parents = new List<int>(atom.parents);
+            refPaths = new List<string>(atom.refPaths);
             result = atom.result;
         }
         /// <summary>

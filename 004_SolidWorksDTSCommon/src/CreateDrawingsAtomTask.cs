@@ -41,6 +41,15 @@ namespace SolidWorks.DTS.Common
         /// <param name="atom">The object to copy from.</param>
         public CreateDrawingsAtomTask(CreateDrawingsAtomTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            drwTemplateFileName = atom.drwTemplateFileName;
+            taskFileName = atom.taskFileName;
+            saveToOriginalFolderFlag = atom.saveToOriginalFolderFlag;
+            taskFileDir = atom.taskFileDir;
+            outputFolderPath = atom.outputFolderPath;
         }
 
         /// <summary>

@@ -46,6 +46,22 @@ namespace SolidWorks.DTS.Common
         /// <param name="atom">The object to copy from.</param>
         public CreateEdrawingsAtomTask(CreateEdrawingsAtomTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            taskFileName = atom.taskFileName;
+            saveToOriginalFolderFlag = atom.saveToOriginalFolderFlag;
+            taskFileDir = atom.taskFileDir;
+            outputFolderPath = atom.outputFolderPath;
+            bEDrawingsOkayToMeasure = atom.bEDrawingsOkayToMeasure;
+            bDrawingsExportSTLOkay = atom.bDrawingsExportSTLOkay;
+            bEDrawingsSaveShadedData = atom.bEDrawingsSaveShadedData;
+            bEDrawingsSaveBOM = atom.bEDrawingsSaveBOM;
+            bEDrawingsSaveAnimationOkay = atom.bEDrawingsSaveAnimationOkay;
+            bEDrawingsSaveAnimationToAllConfigs = atom.bEDrawingsSaveAnimationToAllConfigs;
+            bEDrawingsSaveAnimationRecalculate = atom.bEDrawingsSaveAnimationRecalculate;
+            bEDrawingsIncludeLayersNotToPrint = atom.bEDrawingsIncludeLayersNotToPrint;
         }
 
         /// <summary>

@@ -142,7 +142,7 @@ namespace SolidWorks.DTS.Common
             RegistryKey localMachine = Registry.LocalMachine.OpenSubKey(key, writable);
             if (localMachine == null && writable)
             {
-                localMachine = Registry.CurrentUser.CreateSubKey(key, RegistryKeyPermissionCheck.ReadWriteSubTree);
+                localMachine = Registry.LocalMachine.CreateSubKey(key, RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
             return localMachine;
         }

@@ -39,6 +39,16 @@ namespace SolidWorks.DTS.Common
         /// <param name="atom">The object to copy from.</param>
         public DesignCheckerAtomTask(DesignCheckerAtomTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            taskFileName = atom.taskFileName;
+            reportFolderPathName = atom.reportFolderPathName;
+            inputStandardStr = atom.inputStandardStr;
+            addReportToDesignBinderFlag = atom.addReportToDesignBinderFlag;
+            autoCorrectAllFailuresFlag = atom.autoCorrectAllFailuresFlag;
+            standardFileCount = atom.standardFileCount;
         }
 
         /// <summary>

@@ -15,6 +15,9 @@ namespace SolidWorks.DTS.Common
 		}
 		public DissectionAtomTask(DissectionAtomTask atom) : base(atom)
 		{
+			workingDir = atom.workingDir;
+			dataDir = atom.dataDir;
+			FilePathName = atom.FilePathName;
 		}
 
 		public override TaskType Type => TaskType.Dissection;

@@ -50,6 +50,19 @@ namespace SolidWorks.DTS.Common
         /// <param name="atom">The object to copy from.</param>
         public ExperienceTransitionAtomTask(ExperienceTransitionAtomTask atom) : base(atom)
         {
+            fileName = atom.fileName;
+            filePathName = atom.filePathName;
+            activateAllConfigs = atom.activateAllConfigs;
+            need3DexpCompatibility = atom.need3DexpCompatibility;
+            need3DexpIntegrationRulesFile = atom.need3DexpIntegrationRulesFile;
+            ExpIntegrationRulesFile = atom.ExpIntegrationRulesFile;
+            m_bUpdateCustomProperties = atom.m_bUpdateCustomProperties;
+            m_bRebuildDataMark = atom.m_bRebuildDataMark;
+            m_bDisplayDataMark = atom.m_bDisplayDataMark;
+            needMacro = atom.needMacro;
+            macroFile = atom.macroFile;
+            dataDir = atom.dataDir;
+            solidWorksVersion = atom.solidWorksVersion;
         }
 
         /// <summary>

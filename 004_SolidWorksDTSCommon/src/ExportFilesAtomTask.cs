@@ -133,11 +133,112 @@ namespace SolidWorks.DTS.Common
 
 		/// <summary>
 		/// Copy constructor used by Clone. It passes the source to the base constructor. The body
-		/// assigns none of the fields declared in this class.
+		/// assigns every field declared in this class.
 		/// </summary>
 		public ExportFilesAtomTask(ExportFilesAtomTask atom)
 			: base(atom)
 		{
+			dataDir = atom.dataDir;
+			workingDir = atom.workingDir;
+			taskFileName = atom.taskFileName;
+			taskFilePathName = atom.taskFilePathName;
+			exportFileType = atom.exportFileType;
+			taskFileType = atom.taskFileType;
+			taskFileDir = atom.taskFileDir;
+			outputFolderPath = atom.outputFolderPath;
+			exportToOriginalFolderFlag = atom.exportToOriginalFolderFlag;
+			dxfMappingFlag = atom.dxfMappingFlag;
+			dxfMappingFileName = atom.dxfMappingFileName;
+			dxfDontShowMappingFlag = atom.dxfDontShowMappingFlag;
+			dxfOutputNoScaleFlag = atom.dxfOutputNoScaleFlag;
+			dxfSaveFormat = atom.dxfSaveFormat;
+			dxfFontTrueType = atom.dxfFontTrueType;
+			dxfLineStyleAutocadStdFlag = atom.dxfLineStyleAutocadStdFlag;
+			dxfOutputScaleFactor = atom.dxfOutputScaleFactor;
+			dxfSheetRangeType = atom.dxfSheetRangeType;
+			dxfSheetRange = atom.dxfSheetRange;
+			dxfAllSheetPaperSpace = atom.dxfAllSheetPaperSpace;
+			igesOutputSolidSurface = atom.igesOutputSolidSurface;
+			igesExportCurve = atom.igesExportCurve;
+			igesOutputWireFrame = atom.igesOutputWireFrame;
+			igesExportSketch = atom.igesExportSketch;
+			igesOutputGeometryAccuracy = atom.igesOutputGeometryAccuracy;
+			igesOutputAsmFile = atom.igesOutputAsmFile;
+			igesOutputAsmFileFormat = atom.igesOutputAsmFileFormat;
+			igesExportSplitPeriodic = atom.igesExportSplitPeriodic;
+			igesRep = atom.igesRep;
+			igesSystem = atom.igesSystem;
+			igesCurveRep = atom.igesCurveRep;
+			pdfInColor = atom.pdfInColor;
+			pdfEmbedFonts = atom.pdfEmbedFonts;
+			pdfHighQuality = atom.pdfHighQuality;
+			pdfHighQualityShadedEdges = atom.pdfHighQualityShadedEdges;
+			pdfPrintHeaderFooter = atom.pdfPrintHeaderFooter;
+			pdfUsePrinterLineWeights = atom.pdfUsePrinterLineWeights;
+			pdfIncludeLayersNotPrint = atom.pdfIncludeLayersNotPrint;
+			pdfIncludeDrawingsPaperColor = atom.pdfIncludeDrawingsPaperColor;
+			pdfGeometryDPI = atom.pdfGeometryDPI;
+			pdfOleDPI = atom.pdfOleDPI;
+			i3DPDFAccuracy = atom.i3DPDFAccuracy;
+			b3DPDFCompressTess = atom.b3DPDFCompressTess;
+			i3DPDFType = atom.i3DPDFType;
+			acisGeometryPreference = atom.acisGeometryPreference;
+			acisSketchEntities = atom.acisSketchEntities;
+			acisOutputVersion = atom.acisOutputVersion;
+			acisOutputUnits = atom.acisOutputUnits;
+			acisFaceEdgeProps = atom.acisFaceEdgeProps;
+			acisSplitPeriodicFaces = atom.acisSplitPeriodicFaces;
+			acisMultiToSingleBody = atom.acisMultiToSingleBody;
+			stepGeometryPreference = atom.stepGeometryPreference;
+			stepType = atom.stepType;
+			stepConfigData = atom.stepConfigData;
+			stepFaceEdgeProps = atom.stepFaceEdgeProps;
+			stepSplitPeriodicFaces = atom.stepSplitPeriodicFaces;
+			stepExp3DCurveFeatures = atom.stepExp3DCurveFeatures;
+			parasolidVersion = atom.parasolidVersion;
+			parasolidFlattenAsm = atom.parasolidFlattenAsm;
+			vrmlVersion = atom.vrmlVersion;
+			vrmlUnits = atom.vrmlUnits;
+			vrmlSaveAllComponents = atom.vrmlSaveAllComponents;
+			imageType = atom.imageType;
+			includeLayersNotPrint = atom.includeLayersNotPrint;
+			printCapture = atom.printCapture;
+			zoom2Fit = atom.zoom2Fit;
+			iDPI = atom.iDPI;
+			paperImazeSize = atom.paperImazeSize;
+			iWidth = atom.iWidth;
+			iHeight = atom.iHeight;
+			iUnits = atom.iUnits;
+			jpgCompression = atom.jpgCompression;
+			psdIncludeDrawingsPaperColor = atom.psdIncludeDrawingsPaperColor;
+			jpgIncludeDrawingsPaperColor = atom.jpgIncludeDrawingsPaperColor;
+			pngIncludeDrawingsPaperColor = atom.pngIncludeDrawingsPaperColor;
+			tifIncludeDrawingsPaperColor = atom.tifIncludeDrawingsPaperColor;
+			tifCompression = atom.tifCompression;
+			sheetType = atom.sheetType;
+			textPadding = atom.textPadding;
+			useSheetSize = atom.useSheetSize;
+			stlBinaryFormat = atom.stlBinaryFormat;
+			stlExportUnits = atom.stlExportUnits;
+			stlQuality = atom.stlQuality;
+			stlDeviation = atom.stlDeviation;
+			stlAngleTolerance = atom.stlAngleTolerance;
+			stlDontTranslate = atom.stlDontTranslate;
+			d3mfExportUnits = atom.d3mfExportUnits;
+			d3mfQuality = atom.d3mfQuality;
+			d3mfDeviation = atom.d3mfDeviation;
+			d3mfAngleTolerance = atom.d3mfAngleTolerance;
+			d3mfShow3MFInfo = atom.d3mfShow3MFInfo;
+			d3mfIncludeMaterials = atom.d3mfIncludeMaterials;
+			d3mfIncludeAppearances = atom.d3mfIncludeAppearances;
+			d3mfIncludeDecals = atom.d3mfIncludeDecals;
+			amfCompressFile = atom.amfCompressFile;
+			amfExportUnits = atom.amfExportUnits;
+			amfQuality = atom.amfQuality;
+			amfDeviation = atom.amfDeviation;
+			amfAngleTolerance = atom.amfAngleTolerance;
+			amfIncludeMaterials = atom.amfIncludeMaterials;
+			amfIncludeColors = atom.amfIncludeColors;
 		}
 		#endregion
 

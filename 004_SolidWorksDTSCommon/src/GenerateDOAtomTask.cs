@@ -60,12 +60,48 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// Only the base state is copied here. None of the fields declared in this class are
-        /// carried over, so a clone has every export setting at its default value.
+        /// Copies the base state and every export setting declared in this class.
         /// </summary>
         public GenerateDOAtomTask(GenerateDOAtomTask atom)
             : base(atom)
         {
+            dataDir = atom.dataDir;
+            workingDir = atom.workingDir;
+            taskFileName = atom.taskFileName;
+            taskFilePathName = atom.taskFilePathName;
+            exportFileType = atom.exportFileType;
+            taskFileType = atom.taskFileType;
+            taskFileDir = atom.taskFileDir;
+            outputFolderPath = atom.outputFolderPath;
+            exportToOriginalFolderFlag = atom.exportToOriginalFolderFlag;
+            password = atom.password;
+            dxfMappingFlag = atom.dxfMappingFlag;
+            dxfMappingFileName = atom.dxfMappingFileName;
+            dxfDontShowMappingFlag = atom.dxfDontShowMappingFlag;
+            dxfOutputNoScaleFlag = atom.dxfOutputNoScaleFlag;
+            dxfSaveFormat = atom.dxfSaveFormat;
+            dxfFontTrueType = atom.dxfFontTrueType;
+            dxfLineStyleAutocadStdFlag = atom.dxfLineStyleAutocadStdFlag;
+            dxfOutputScaleFactor = atom.dxfOutputScaleFactor;
+            dxfSheetRangeType = atom.dxfSheetRangeType;
+            dxfSheetRange = atom.dxfSheetRange;
+            dxfAllSheetPaperSpace = atom.dxfAllSheetPaperSpace;
+            pdfInColor = atom.pdfInColor;
+            pdfEmbedFonts = atom.pdfEmbedFonts;
+            pdfHighQuality = atom.pdfHighQuality;
+            pdfHighQualityShadedEdges = atom.pdfHighQualityShadedEdges;
+            pdfPrintHeaderFooter = atom.pdfPrintHeaderFooter;
+            pdfUsePrinterLineWeights = atom.pdfUsePrinterLineWeights;
+            pdfIncludeLayersNotPrint = atom.pdfIncludeLayersNotPrint;
+            pdfIncludeDrawingsPaperColor = atom.pdfIncludeDrawingsPaperColor;
+            pdfGeometryDPI = atom.pdfGeometryDPI;
+            pdfOleDPI = atom.pdfOleDPI;
+            stepGeometryPreference = atom.stepGeometryPreference;
+            stepType = atom.stepType;
+            stepConfigData = atom.stepConfigData;
+            stepFaceEdgeProps = atom.stepFaceEdgeProps;
+            stepSplitPeriodicFaces = atom.stepSplitPeriodicFaces;
+            stepExp3DCurveFeatures = atom.stepExp3DCurveFeatures;
         }
 
         public override TaskType Type
@@ -343,7 +379,7 @@ namespace SolidWorks.DTS.Common
             set { password = value; }
         }
         /// <summary>
-        /// Clone goes through the copy constructor, so the export settings are not copied either
+        /// Clone goes through the copy constructor, so the export settings are copied too
         /// (see above).
         /// </summary>
         public override Object Clone()

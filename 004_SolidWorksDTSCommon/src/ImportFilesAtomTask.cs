@@ -20,12 +20,12 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// The copy shares nothing of the options. A clone starts with ImportFilesOptions set to
-        /// null.
+        /// The copy shares the options object of the source task.
         /// </summary>
         public ImportFilesAtomTask(ImportFilesAtomTask atom)
             : base(atom)
         {
+            m_importFilesOptions = atom.m_importFilesOptions;
         }
 
         public override TaskType Type
@@ -33,10 +33,7 @@ namespace SolidWorks.DTS.Common
             get { return TaskType.ImportFiles; }
         }
 
-        /// <summary>
-        /// This property has no DataMember attribute, so the options are not serialized with the
-        /// task.
-        /// </summary>
+        [DataMember]
         public ImportFilesOptions ImportFilesOptions
         {
             get { return m_importFilesOptions; }

@@ -19,6 +19,43 @@ namespace SolidWorks.DTS.Common
 		}
 		public PdmwExportAtomTask(PdmwExportAtomTask atom) : base(atom)
 		{
+			m_exportWorkingDir = atom.m_exportWorkingDir;
+			m_errorFilePath = atom.m_errorFilePath;
+			m_exportFileName = atom.m_exportFileName;
+			m_exportFileType = atom.m_exportFileType;
+			m_doExportToLocalFolder = atom.m_doExportToLocalFolder;
+			m_exportToDir = atom.m_exportToDir;
+			m_doUpdateViewingFilesInVault = atom.m_doUpdateViewingFilesInVault;
+			m_doUpdateAllDrawings = atom.m_doUpdateAllDrawings;
+			m_doAllRevisions = atom.m_doAllRevisions;
+			m_taskFileType = atom.m_taskFileType;
+			m_dxfMappingFlag = atom.m_dxfMappingFlag;
+			m_dxfMappingFileName = atom.m_dxfMappingFileName;
+			m_dxfDontShowMappingFlag = atom.m_dxfDontShowMappingFlag;
+			m_dxfOutputNoScaleFlag = atom.m_dxfOutputNoScaleFlag;
+			m_dxfSaveFormat = atom.m_dxfSaveFormat;
+			m_dxfFontTrueType = atom.m_dxfFontTrueType;
+			m_dxfLineStyleAutocadStdFlag = atom.m_dxfLineStyleAutocadStdFlag;
+			m_dxfOutputScaleFactor = atom.m_dxfOutputScaleFactor;
+			m_dxfSheetRangeType = atom.m_dxfSheetRangeType;
+			m_dxfSheetRange = atom.m_dxfSheetRange;
+			m_igesOutputSolidSurface = atom.m_igesOutputSolidSurface;
+			m_igesExportCurve = atom.m_igesExportCurve;
+			m_igesOutputWireFrame = atom.m_igesOutputWireFrame;
+			m_igesExportSketch = atom.m_igesExportSketch;
+			m_igesOutputGeometryAccuracy = atom.m_igesOutputGeometryAccuracy;
+			m_igesOutputAsmFile = atom.m_igesOutputAsmFile;
+			m_igesOutputAsmFileFormat = atom.m_igesOutputAsmFileFormat;
+			m_igesRep = atom.m_igesRep;
+			m_igesSystem = atom.m_igesSystem;
+			m_igesCurveRep = atom.m_igesCurveRep;
+			m_pdfInColor = atom.m_pdfInColor;
+			m_pdfEmbedFonts = atom.m_pdfEmbedFonts;
+			m_pdfHighQuality = atom.m_pdfHighQuality;
+			m_pdfPrintHeaderFooter = atom.m_pdfPrintHeaderFooter;
+			m_pdfUsePrinterLineWeights = atom.m_pdfUsePrinterLineWeights;
+			m_stepGeometryPreference = atom.m_stepGeometryPreference;
+			m_stepType = atom.m_stepType;
 		}
 
 		/// <summary>

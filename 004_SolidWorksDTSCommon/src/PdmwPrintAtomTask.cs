@@ -53,6 +53,35 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public PdmwPrintAtomTask(PdmwPrintAtomTask atom) : base(atom)
         {
+            m_printingDir = atom.m_printingDir;
+            m_errorFilePath = atom.m_errorFilePath;
+            m_taskFileType = atom.m_taskFileType;
+            m_printFileName = atom.m_printFileName;
+            m_printUseDefault = atom.m_printUseDefault;
+            m_printPrinter = atom.m_printPrinter;
+            m_pageSetupUseDefault = atom.m_pageSetupUseDefault;
+            m_pageSetupPaperSize = atom.m_pageSetupPaperSize;
+            m_pageSetupPaperLength = atom.m_pageSetupPaperLength;
+            m_pageSetupPaperWidth = atom.m_pageSetupPaperWidth;
+            m_pageSetupPaperSource = atom.m_pageSetupPaperSource;
+            m_pageSetupPaperOrientation = atom.m_pageSetupPaperOrientation;
+            m_pageSetupDrawingColor = atom.m_pageSetupDrawingColor;
+            m_pageSetupHighQuality = atom.m_pageSetupHighQuality;
+            m_pageSetupScaleDraftEdges = atom.m_pageSetupScaleDraftEdges;
+            m_pageSetupScaleToFit = atom.m_pageSetupScaleToFit;
+            m_pageSetupScaleFactor = atom.m_pageSetupScaleFactor;
+            m_printRange = atom.m_printRange;
+            m_printPageRange = atom.m_printPageRange;
+            m_printCopies = atom.m_printCopies;
+            m_printCollate = atom.m_printCollate;
+            m_printBackGround = atom.m_printBackGround;
+            m_printConvertToPrecise = atom.m_printConvertToPrecise;
+            m_printCrossHatch = atom.m_printCrossHatch;
+            m_printWhiteItemsBlack = atom.m_printWhiteItemsBlack;
+            m_printGrid = atom.m_printGrid;
+            m_printZoneLines = atom.m_printZoneLines;
+            m_printToLocalFolder = atom.m_printToLocalFolder;
+            m_printToOtherFolder = atom.m_printToOtherFolder;
         }
 
         /// <summary>

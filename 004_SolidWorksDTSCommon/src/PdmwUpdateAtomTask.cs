@@ -16,12 +16,17 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// The copy constructor copies only the base state. All the auto-properties below come back
-        /// with their default values in a clone.
+        /// The copy constructor copies the base state and all the auto-properties below.
         /// </summary>
         public PdmwUpdateAtomTask(PdmwUpdateAtomTask atom)
             : base(atom)
         {
+            dataDir = atom.dataDir;
+            workingDir = atom.workingDir;
+            TaskFilePathName = atom.TaskFilePathName;
+            useOldModTimes = atom.useOldModTimes;
+            DoReOpenCheck = atom.DoReOpenCheck;
+            UpdateLatestOnly = atom.UpdateLatestOnly;
         }
 
         public override TaskType Type

@@ -95,7 +95,10 @@ namespace SolidWorks.DTS.Common
 
             Ping = Environment.TickCount - Ping;
             // Average milliseconds per folder. For example, 300 ms over 3 paths gives 100.
-            Ping /= paths.Count;
+            if (paths.Count > 0)
+            {
+                Ping /= paths.Count;
+            }
         }
 
         public override PowerTask Clone()

@@ -23,7 +23,18 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public QualityCheckerAtomTask(QualityCheckerAtomTask atom) : base(atom)
         {
-            
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            FilePathName = atom.FilePathName;
+            proxyFilePathName = atom.proxyFilePathName;
+            dataSrcDir = atom.dataSrcDir;
+            resultDir = atom.resultDir;
+            bActivateAllConfigs = atom.bActivateAllConfigs;
+            lBMPWidth = atom.lBMPWidth;
+            lBMPHeight = atom.lBMPHeight;
+            iPhase = atom.iPhase;
+            swExeFilePath = atom.swExeFilePath;
+            swtimeout = atom.swtimeout;
         }
 
         /// <summary>

@@ -40,7 +40,22 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public RenderAnimationAVIAtomTask(RenderAnimationAVIAtomTask atom) : base(atom)
         {
-            
+            workingDir = atom.workingDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            taskFileName = atom.taskFileName;
+            taskFileDir2bDel = atom.taskFileDir2bDel;
+            taskRenderAnimationView = atom.taskRenderAnimationView;
+            taskRenderAnimationName = atom.taskRenderAnimationName;
+            taskRenderAnimationWidth = atom.taskRenderAnimationWidth;
+            taskRenderAnimationHeight = atom.taskRenderAnimationHeight;
+            taskRenderAnimationBuffer = atom.taskRenderAnimationBuffer;
+            taskRenderAnimationOutPutType = atom.taskRenderAnimationOutPutType;
+            taskRenderAnimationTimeStart = atom.taskRenderAnimationTimeStart;
+            taskRenderAnimationTimeEnd = atom.taskRenderAnimationTimeEnd;
+            taskRenderAnimationAVI_FPS = atom.taskRenderAnimationAVI_FPS;
+            taskDeleteTempFiles = atom.taskDeleteTempFiles;
+            taskViewPosition = atom.taskViewPosition;
         }
 
         /// <summary>

@@ -42,12 +42,28 @@ namespace SolidWorks.DTS.Common
         /// </summary>
         public RenderAnimationFileAtomTask(RenderAnimationFileAtomTask atom) : base(atom)
         {
-            
+            workingDir = atom.workingDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            taskFileName = atom.taskFileName;
+            taskFileDir2bDel = atom.taskFileDir2bDel;
+            taskRenderAnimationView = atom.taskRenderAnimationView;
+            taskRenderAnimationName = atom.taskRenderAnimationName;
+            taskRenderAnimationWidth = atom.taskRenderAnimationWidth;
+            taskRenderAnimationHeight = atom.taskRenderAnimationHeight;
+            taskRenderAnimationImageType = atom.taskRenderAnimationImageType;
+            taskRenderAnimationImageUnit = atom.taskRenderAnimationImageUnit;
+            taskRenderAnimationImage_DPU = atom.taskRenderAnimationImage_DPU;
+            taskDeleteTempFiles = atom.taskDeleteTempFiles;
+            taskViewPosition = atom.taskViewPosition;
+            taskRenderIncludeAnnotations = atom.taskRenderIncludeAnnotations;
+            taskRenderAnnotationsToSeparateImage = atom.taskRenderAnnotationsToSeparateImage;
+            taskRenderAlphaOutput = atom.taskRenderAlphaOutput;
         }
 
         public override TaskType Type
         {
-            get { return TaskType.RNDR_Anim_Avi; }
+            get { return TaskType.RNDR_Anim_File; }
         }
 
     

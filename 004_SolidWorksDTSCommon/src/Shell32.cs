@@ -43,10 +43,7 @@ namespace SolidWorks.DTS.Common
             /// no bits.
             /// </summary>
             BIF_USENEWUI = BIF_EDITBOX + BIF_NEWDIALOGSTYLE,
-            /// <summary>
-            /// Equal to BIF_RETURNFSANCESTORS, so a test for either flag also matches the other.
-            /// </summary>
-            BIF_BROWSEINCLUDEURLS = 0x0008,
+            BIF_BROWSEINCLUDEURLS = 0x0080,
             BIF_UAHINT = 0x0100,
             BIF_NONEWFOLDERBUTTON = 0x0200,
             BIF_NOTRANSLATETARGETS = 0x0400,

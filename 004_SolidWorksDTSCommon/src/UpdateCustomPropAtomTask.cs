@@ -26,11 +26,18 @@ namespace SolidWorks.DTS.Common
 		}
 
         /// <summary>
-        /// The copy constructor copies only the base fields, so every field declared here starts at
-        /// its default in the clone.
+        /// The copy constructor copies the base fields and every field declared here; the clone
+        /// shares the token array.
         /// </summary>
         public UpdateCustomPropAtomTask(UpdateCustomPropAtomTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            taskFileName = atom.taskFileName;
+            NumOfcustomProp = atom.NumOfcustomProp;
+            CustomPropTokens = atom.CustomPropTokens;
         }
 
         public override TaskType Type

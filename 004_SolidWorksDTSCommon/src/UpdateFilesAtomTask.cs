@@ -13,10 +13,12 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// DataDir and bRebuildAllFeatures are not copied, so Clone resets them.
+        /// DataDir and bRebuildAllFeatures are copied with the base state.
         /// </summary>
         public UpdateFilesAtomTask(UpdateFilesAtomTask atom) : base(atom)
         {
+            DataDir = atom.DataDir;
+            bRebuildAllFeatures = atom.bRebuildAllFeatures;
         }
 
         public override TaskType Type

@@ -24,11 +24,18 @@ namespace SolidWorks.DTS.Common
 		}
 
         /// <summary>
-        /// Only the base fields are copied, so a clone loses the paths, the folders and the output
-        /// flag.
+        /// The base fields, the paths, the folders and the output flag are copied.
         /// </summary>
         public UpdateFilesCWTask(UpdateFilesCWTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            taskFileName = atom.taskFileName;
+            saveToOriginalFolderFlag = atom.saveToOriginalFolderFlag;
+            taskFileDir = atom.taskFileDir;
+            outputFolderPath = atom.outputFolderPath;
         }
 
         public override TaskType Type
@@ -148,7 +155,7 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// The clone comes from the copy constructor, so it keeps only the base state.
+        /// The clone comes from the copy constructor, so it keeps all of the task's state.
         /// </summary>
         public override object Clone()
         {

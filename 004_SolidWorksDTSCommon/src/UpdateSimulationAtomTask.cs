@@ -29,10 +29,21 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// Only the base fields are copied, so Clone drops every simulation-specific value.
+        /// The base fields and every simulation-specific value are copied.
         /// </summary>
         public UpdateSimulationAtomTask(UpdateSimulationAtomTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
+            drwTemplateFileName = atom.drwTemplateFileName;
+            taskFileName = atom.taskFileName;
+            saveToOriginalFolderFlag = atom.saveToOriginalFolderFlag;
+            taskFileDir = atom.taskFileDir;
+            outputFolderPath = atom.outputFolderPath;
+            CLSID_COSMOSWORKSADDIN = atom.CLSID_COSMOSWORKSADDIN;
+            studiesToRun = atom.studiesToRun;
         }
 
         public override TaskType Type

@@ -29,6 +29,10 @@ namespace SolidWorks.DTS.Common
         /// <param name="atom">The object to copy from.</param>
         public createHighQualityViewsAtomTask(createHighQualityViewsAtomTask atom) : base(atom)
         {
+            workingDir = atom.workingDir;
+            dataDir = atom.dataDir;
+            taskFileType = atom.taskFileType;
+            taskFilePathName = atom.taskFilePathName;
         }
 
         /// <summary>

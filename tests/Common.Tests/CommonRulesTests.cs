@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using SolidWorks.DTS.Common;
 using Xunit;
 
@@ -76,11 +79,54 @@ namespace SolidWorks.DTS.Common.Tests
             atom.Parents = new int[] { 7 };
             atom.RemoveChildRef(1);
             atom.RemoveParentRef(9);
+            atom.DisableAddins = true;
 
             ConversionAtomTask copy = (ConversionAtomTask)atom.Clone();
             Assert.Equal(new int[] { 2, 1 }, copy.Dependencies);
             Assert.Equal(new int[] { 7 }, copy.Parents);
             Assert.Equal(TaskType.FileConversion, copy.Type);
+            Assert.True(copy.DisableAddins);
+            copy.RemoveChildRef(2);
+            copy.RemoveParentRef(7);
+            Assert.Equal(new int[] { 2, 1 }, atom.Dependencies);
+            Assert.Equal(new int[] { 7 }, atom.Parents);
+        }
+
+        static object Sample(Type type, string name)
+        {
+            if (type == typeof(string)) return name;
+            if (type == typeof(bool)) return true;
+            if (type == typeof(double)) return 0.5;
+            if (type == typeof(string[])) return new string[] { name };
+            if (type.IsPrimitive) return Convert.ChangeType(7, type);
+            return Activator.CreateInstance(type);
+        }
+
+        [Fact]
+        public void ClonesOfEveryAtomKindCarryItsOwnSettings()
+        {
+            foreach (Type type in typeof(AtomTask).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(AtomTask)) && !t.IsAbstract))
+            {
+                AtomTask atom = (AtomTask)Activator.CreateInstance(type);
+                PropertyInfo[] settings = type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(p => p.CanWrite).ToArray();
+                foreach (PropertyInfo p in settings) p.SetValue(atom, Sample(p.PropertyType, p.Name));
+                object copy = atom.Clone();
+                foreach (PropertyInfo p in settings) Assert.True(Equals(p.GetValue(atom), p.GetValue(copy)), type.Name + "." + p.Name);
+            }
+            Assert.Equal(TaskType.RNDR_Anim_File, new RenderAnimationFileAtomTask().Type);
+        }
+
+        [Fact]
+        public void ImportOptionsTravelWithTheTask()
+        {
+            ImportFilesAtomTask atom = new ImportFilesAtomTask();
+            atom.ImportFilesOptions = new ImportFilesOptions();
+            atom.ImportFilesOptions.OutputFolderPath = "out";
+            DataContractSerializer serializer = new DataContractSerializer(typeof(ImportFilesAtomTask));
+            MemoryStream stream = new MemoryStream();
+            serializer.WriteObject(stream, atom);
+            stream.Position = 0;
+            Assert.Equal("out", ((ImportFilesAtomTask)serializer.ReadObject(stream)).ImportFilesOptions.OutputFolderPath);
         }
 
         [Fact]
@@ -137,6 +183,14 @@ namespace SolidWorks.DTS.Common.Tests
             {
                 Directory.Delete(share, true);
             }
+        }
+
+        [Fact]
+        public void FolderPingOfNoPathsFailsNone()
+        {
+            PingFolderPowerTask test = new PingFolderPowerTask();
+            test.Execute(new Node());
+            Assert.Empty(test.Failed);
         }
     }
 }
