@@ -38,9 +38,10 @@ namespace SolidWorks.DTS.Services
 
         public void Dispose()
         {
-            // Signals the request loop's ExitEvent, then tells every connected node that the
-            // coordinator is going away.
+            // Signals the request and quarantine loops' ExitEvents, then tells every connected node
+            // that the coordinator is going away.
             consumer.ExitEvent.Set();
+            quarantineConsumer.ExitEvent.Set();
             BroadcastDisconnect();
         }
 
@@ -67,6 +68,7 @@ namespace SolidWorks.DTS.Services
                 // exception is only logged as a warning.
                 RunnerServiceProxy runnerService = RunnerServiceProxy.CreateFast(new DummyRunnerCallback(), coordinator.Machine);
                 runnerService.Refresh();
+                runnerService.Close();
             }
             catch (Exception ex)
             {
@@ -219,8 +221,9 @@ namespace SolidWorks.DTS.Services
                 {
                     // Int subtraction wraps in an unchecked context, so this survives the
                     // TickCount rollover. With Quarantine = int.MaxValue - 1000 and tickCount =
-                    // int.MinValue + 1000, the difference is 2001.
-                    bool inQuarantine = tickCount - node.Quarantine < 30000;
+                    // int.MinValue + 1000, the difference is 2001. A Quarantine of 0 means never
+                    // quarantined.
+                    bool inQuarantine = node.Quarantine != 0 && tickCount - node.Quarantine < 30000;
 
                     if (node.Status == NodeState.Idle && !inQuarantine)
                     {

@@ -64,6 +64,11 @@ namespace SolidWorks.DTS.Services
 			poolConsumer.ExitEvent.Set();
 			queueConsumer.ExitEvent.Set();
 			reportConsumer.ExitEvent.Set();
+			schedulerTimer.Dispose();
+			if (reportConsumerDelayTimer != null)
+			{
+				reportConsumerDelayTimer.Dispose();
+			}
 		}
 
 		public ReportEvent ReportEvent
@@ -476,6 +481,11 @@ namespace SolidWorks.DTS.Services
 			lock (databaseMgr)
 			{
 				task = databaseMgr.ReadAtom(execReport.Id);
+				// A report for an id with no atom is forwarded as it came.
+				if (task == null)
+				{
+					return;
+				}
 				// An execution report for a Cancelling atom leaves the database untouched.
 				// HandleReport still forwards the report, with the atom's Id.
 				if (task.Status == TaskState.Terminated)
@@ -510,7 +520,10 @@ namespace SolidWorks.DTS.Services
 				lock (databaseMgr)
 				{
 					atomTask = databaseMgr.ReadAtom(statusReport.Joined[0]);
-					atomTask.Status = report.Status;
+					if (atomTask != null)
+					{
+						atomTask.Status = report.Status;
+					}
 				}
 
                 if (atomTask != null)

@@ -141,8 +141,9 @@ namespace SolidWorks.DTS.Services
                         nodeServiceProxy.Quarantine(executionReport.Executor.Machine);
                         nodeServiceProxy.Close();
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        this.log.WriteError(e);
                         nodeServiceProxy.Abort();
                     }
                 }

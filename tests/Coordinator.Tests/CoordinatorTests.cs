@@ -171,6 +171,20 @@ namespace SolidWorks.DTS.Services.Tests
         }
 
         [Fact]
+        public void ReportsForAnIdWithNoAtomAreForwardedAsTheyCame()
+        {
+            BatchTask batch = Distribute(1, inSeconds: 3600);
+            ExecutionReport execution = new ExecutionReport { Id = 999999, Status = TaskState.Completed, Result = TaskResult.Succeeded, Initiator = Creator,
+                Executor = new Identity("localhost", "tester"), Version = new ProductVersion(27, 0) };
+            Tasks(p => { p.Report(execution); return true; });
+            StatusReport status = new StatusReport { Status = TaskState.InProgress, Initiator = Creator, Version = new ProductVersion(27, 0) };
+            status.AddJoined(Batch(batch).InternalId);
+            Tasks(p => { p.Report(status); return true; });
+            Assert.Contains(node.Received<ExecutionReport>(), r => r.Id == 999999);
+            Assert.Equal(TaskState.Scheduled, Batch(batch).Status);
+        }
+
+        [Fact]
         public void SeriousFailureQuarantinesItsExecutorOnly()
         {
             Assert.True(Connect("node2", NodeState.Busy));
@@ -210,6 +224,23 @@ namespace SolidWorks.DTS.Services.Tests
             Assert.Equal(2, bus.GetNextRequest().Id);
             bus.RemoveRequestById(2);
             Assert.Null(bus.GetNextRequest());
+        }
+
+        [Fact]
+        public void RequestTimesOutOnceAfterItsLastStart()
+        {
+            int timeouts = 0;
+            Request request = new Request(new ConversionAtomTask { InternalId = 1, Timeout = 1 }, s => Interlocked.Increment(ref timeouts));
+            request.SetRequested();
+            Thread.Sleep(400);
+            request.SetOverrided();
+            Thread.Sleep(400);
+            request.SetRequested();
+            Thread.Sleep(800);
+            Assert.Equal(0, timeouts);
+            Thread.Sleep(600);
+            Assert.Equal(1, timeouts);
+            request.Dispose();
         }
     }
 }
