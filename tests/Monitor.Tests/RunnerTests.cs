@@ -1,5 +1,6 @@
 using System;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.ServiceModel;
 using System.Xml;
@@ -164,6 +165,32 @@ namespace Monitor.Tests
             Assert.False(runner.Proxy.Report(report));
             Assert.Equal((long)(int)TaskResult.CompletedWithWarning, Runner.Exec(runner.Db, "SELECT Status FROM TaskListTable WHERE TaskID = 2"));
             Assert.Equal(1L, Runner.Exec(runner.Db, "SELECT COUNT(*) FROM TaskResultTable WHERE TaskID = 2"));
+        }
+
+        [Fact]
+        public void MassPropertiesAreWrittenOnAMachineWithDecimalCommas()
+        {
+            ExecutionReport report = runner.Sent(new ExecutionReport { Id = 1, Result = TaskResult.Succeeded, Started = DateTime.Now, Finished = DateTime.Now });
+            report.ModelConfigData = new[] { new ModelConfigData { Configuration = "Mass", FailedFeatures = "" } };
+            report.ModelConfigData[0].MassProperties[0] = 2.5;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try { Assert.True(runner.Proxy.Report(report)); }
+            finally { CultureInfo.DefaultThreadCurrentCulture = null; }
+            Assert.Equal(2.5, Runner.Exec(runner.Db, "SELECT MassProperty1 FROM TaskResultTable WHERE TaskID = 1"));
+        }
+
+        [Fact]
+        public void RemoveTasksPurgesTheOldestFifthOfCompletedBatchesWithTheirRows()
+        {
+            string file = Path.Combine(runner.Folder, "DTS.db");
+            Runner.Exec(file, "CREATE TABLE Tasks (Id INTEGER PRIMARY KEY, BatchId INTEGER, Status INTEGER); CREATE TABLE TaskBatches (TaskId INTEGER PRIMARY KEY);"
+                + " CREATE TABLE TaskAtoms (TaskId INTEGER, BatchId INTEGER); CREATE TABLE TaskResults (TaskId INTEGER); CREATE TABLE TaskLogs (TaskId INTEGER); CREATE TABLE TaskReferences (TaskId INTEGER);"
+                + string.Format(" INSERT INTO Tasks VALUES (1, 0, {0}), (2, 0, {0}), (3, 0, {0}), (4, 0, {0}), (5, 0, {0}), (6, 1, {0});", (int)TaskState.Completed)
+                + " INSERT INTO TaskBatches VALUES (1), (2), (3), (4), (5); INSERT INTO TaskAtoms VALUES (6, 1);"
+                + " INSERT INTO TaskResults VALUES (6); INSERT INTO TaskLogs VALUES (6); INSERT INTO TaskReferences VALUES (6);");
+            Assert.True(DatabaseManager.RemoveTasks("Data Source=" + file + ";Enlist=False"));
+            Assert.Equal("2,3,4,5", Runner.Exec(file, "SELECT group_concat(Id) FROM Tasks"));
+            Assert.Equal(0L, Runner.Exec(file, "SELECT (SELECT COUNT(*) FROM TaskAtoms) + (SELECT COUNT(*) FROM TaskResults) + (SELECT COUNT(*) FROM TaskLogs) + (SELECT COUNT(*) FROM TaskReferences)"));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace DTSMonitor
         public event OnRowExpandedCollapsed RowExpandedCollapsed;
 
         private int frame;
-        private System.Threading.Timer frameUpdateTimer;
+        private System.Windows.Forms.Timer frameUpdateTimer;
         private List<int> progressColumns;
         private Control scrollbarLocker;
         private bool isLocked;
@@ -31,9 +31,11 @@ namespace DTSMonitor
             this.frame = 0;
             this.isLocked = false;
             this.progressColumns = new List<int>();
-            // Due time and period of -1 keep the timer stopped until the first progress column is
-            // added.
-            this.frameUpdateTimer = new System.Threading.Timer(FrameUpdater, null, -1, -1);
+            // The timer stays stopped until the first progress column is added, and ticks on the
+            // grid's thread.
+            this.frameUpdateTimer = new System.Windows.Forms.Timer();
+            this.frameUpdateTimer.Interval = 500;
+            this.frameUpdateTimer.Tick += FrameUpdater;
         }
 
         public void OnRowExpandedCollapsed(int id, bool expanded, EventArgs e)
@@ -93,7 +95,7 @@ namespace DTSMonitor
                     // just join the list.
                     if (progressColumns.Count == 0)
                     {
-                        frameUpdateTimer.Change(500, 500);
+                        frameUpdateTimer.Start();
                     }
 
                     progressColumns.Add(e.Column.Index);
@@ -105,17 +107,26 @@ namespace DTSMonitor
 
         protected override void OnColumnRemoved(DataGridViewColumnEventArgs e)
         {
-            frameUpdateTimer.Dispose();
-
             lock (((ICollection)progressColumns).SyncRoot)
             {
                 if (progressColumns.Contains(e.Column.Index))
                 {
                     progressColumns.Remove(e.Column.Index);
+                    // The timer stops with the last progress column and starts again with the next.
+                    if (progressColumns.Count == 0) frameUpdateTimer.Stop();
                 }
+                // Columns after the removed one move down by one, and so do their indexes.
+                for (int i = 0; i < progressColumns.Count; i++)
+                    if (progressColumns[i] > e.Column.Index) progressColumns[i]--;
             }
 
             base.OnColumnRemoved(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) frameUpdateTimer.Dispose();
+            base.Dispose(disposing);
         }
 
         protected override void OnHandleCreated(EventArgs e)
@@ -158,7 +169,7 @@ namespace DTSMonitor
             }
         }
 
-        private void FrameUpdater(object state)
+        private void FrameUpdater(object sender, EventArgs e)
         {
             if (this.isLocked) return;
 
@@ -170,8 +181,8 @@ namespace DTSMonitor
             {
                 foreach (int progressColumnIndex in progressColumns)
                 {
-                    // Indexes are kept from when columns were added, so one at or past the current
-                    // column count is skipped.
+                    // Indexes follow column removals; one at or past the current column count is
+                    // skipped.
                     if(progressColumnIndex < this.Columns.Count)
                         this.InvalidateColumn(progressColumnIndex);
                 }

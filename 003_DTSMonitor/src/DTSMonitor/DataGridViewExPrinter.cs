@@ -100,10 +100,17 @@ namespace DTSMonitor
             // Example: pageHeight 900, header 20 and rowHeight 16 give floor(880 / 16) = 55 rows
             // per page.
             maxRowsPerPage = (int)Math.Floor((pageHeight - headerHeight) / rowHeight);
-            // Row bands times column bands. For example, 120 rows at 55 per page gives 3 bands. A
-            // total column width of 1500 on a 650-wide page gives 3 bands. That makes 9 pages.
+            // Row bands times column bands. For example, 120 rows at 55 per page gives 3 bands. The
+            // column bands are counted as GetCurrentPageWidth packs them, say 3. That makes 9 pages.
+            int columnBands = 0, maxColumn;
+            for (currentCol = 0; currentCol < columnWidths.Count; columnBands++)
+            {
+                GetCurrentPageWidth(out maxColumn);
+                currentCol = maxColumn + 1;
+            }
+            currentCol = 0;
             totalPages = (int)(Math.Ceiling(((float)dataGridView.Rows.Count) / maxRowsPerPage) *
-                Math.Ceiling(n / pageWidth));
+                columnBands);
             initialized = true;
         }
 
@@ -212,7 +219,7 @@ namespace DTSMonitor
                 for (int j = currentCol; j <= maxColumn; j++)
                 {
                     RectangleF bounds = new RectangleF(left, top,
-                        columnWidths[j], headerHeight);
+                        columnWidths[j], rowHeight);
                     using (Brush fore = new SolidBrush(dataGridView.DefaultCellStyle.ForeColor))
                     {
                         var text = dataGridView.Rows[index].Cells[j].EditedFormattedValue.ToString();

@@ -40,18 +40,18 @@ namespace DTSMonitor
                     int leftX = cellBounds.X + cellBounds.Width / 2 - buttonWidth / 2;
                     int topY = cellBounds.Y + cellBounds.Height / 2 - buttonHeight / 2;
 
-                    graphics.DrawRectangle(new Pen(SystemBrushes.ControlDark), leftX, topY,
+                    graphics.DrawRectangle(SystemPens.ControlDark, leftX, topY,
                         buttonWidth, buttonHeight);
-                    graphics.FillRectangle(new SolidBrush(Color.White), leftX + 1,
+                    graphics.FillRectangle(Brushes.White, leftX + 1,
                         topY + 1, buttonWidth - 1, buttonHeight - 1);
-                    graphics.DrawLine(new Pen(new SolidBrush(Color.Black)),
+                    graphics.DrawLine(Pens.Black,
                         leftX + 2, topY + buttonHalf, leftX + buttonWidth - 2,
                         topY + buttonHalf);
 
                     // The horizontal bar is always drawn. A collapsed row also gets the vertical
                     // bar, which turns the minus into a plus.
                     if (!OwningExRow.Expanded)
-                        graphics.DrawLine(new Pen(new SolidBrush(Color.Black)),
+                        graphics.DrawLine(Pens.Black,
                             leftX + buttonHalf, topY + 2, leftX + buttonHalf,
                             topY + buttonHeight - 2);
                 }

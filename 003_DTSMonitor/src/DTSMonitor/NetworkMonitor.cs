@@ -1028,6 +1028,7 @@ namespace DTSMonitor
                 // An empty array is a successful answer with no batches, so every row goes. A null
                 // array means the fetch failed, and the grid is left as it is.
                 taskGrid.Rows.Clear();
+                batches.Clear();
                 return;
             }
 
@@ -2176,7 +2177,9 @@ namespace DTSMonitor
         {
             this.runningTask = task;
             this.SetNotifyIconTooltipText();
-            this.notifyIconAnimatorTimer.Enabled = true;
+            // Invoke, because this runs on a WCF thread and a forms timer ticks on the thread that
+            // starts it.
+            Invoke(new MethodInvoker(delegate { this.notifyIconAnimatorTimer.Enabled = true; }));
             this.RequestDataSync(false);
         }
 
@@ -2544,6 +2547,11 @@ namespace DTSMonitor
 
         private void runSWMinimized_CheckedChanged(object sender, EventArgs e)
         {
+            // Load only shows the saved mode; it is written when the user changes the box.
+            if (loading)
+            {
+                return;
+            }
             if (this.runSWMinimized.Checked)
             {
                 DatabaseManager.StartupMode = StartupMode.MinimizedInactive;
@@ -2622,9 +2630,11 @@ namespace DTSMonitor
                 if (connected)
                 {
                     // Runs on the UI thread. It waits for a timer refresh to release the block,
-                    // then holds the block itself so DataSyncer skips while this fill runs.
+                    // pumping messages so a refresh waiting in Invoke can run, then holds the
+                    // block itself so DataSyncer skips while this fill runs.
                     while (m_blockManager.isBlocked(BlockManager.BlockState_e.BM_REFRESH))
                     {
+                        Application.DoEvents();
                         Thread.Sleep(50);
                     }
 

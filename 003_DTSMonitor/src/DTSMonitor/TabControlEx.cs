@@ -160,6 +160,7 @@ namespace DTSMonitor
             {
                 g.DrawString(tabPage.Text, Font, textBrush, fillRect, sf);
             }
+            sf.Dispose();
         }
     }
 }

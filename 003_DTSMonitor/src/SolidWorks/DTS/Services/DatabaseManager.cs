@@ -307,11 +307,15 @@ namespace SolidWorks.DTS.Services
 
 					// Twelve mass properties are read by index, so the array must hold at least
 					// twelve entries or the whole report is rolled back.
-					cmd = new SQLiteCommand(string.Format("INSERT INTO TaskResultTable(TaskID, FileID, ConfigurationName, DrawingSheetName, FeatureCount, FailedFeatureList, MassProperty1, MassProperty2, MassProperty3, MassProperty4, MassProperty5, MassProperty6, MassProperty7, MassProperty8, MassProperty9, MassProperty10, MassProperty11, MassProperty12, EdgeCount, DrwSheetBMPPathName) VALUES({0}, {1}, @configurationName, @drawingSheetName, {2}, @failedFeatureList, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}, {14}, {15}, @bmpPath)", taskId1, fileId, featureCount, mcd.MassProperties[0].ToString(), mcd.MassProperties[1].ToString(), mcd.MassProperties[2].ToString(), mcd.MassProperties[3].ToString(), mcd.MassProperties[4].ToString(), mcd.MassProperties[5].ToString(), mcd.MassProperties[6].ToString(), mcd.MassProperties[7].ToString(), mcd.MassProperties[8].ToString(), mcd.MassProperties[9].ToString(), mcd.MassProperties[10].ToString(), mcd.MassProperties[11].ToString(), edgeCount), conn, tr);
+					cmd = new SQLiteCommand(string.Format("INSERT INTO TaskResultTable(TaskID, FileID, ConfigurationName, DrawingSheetName, FeatureCount, FailedFeatureList, MassProperty1, MassProperty2, MassProperty3, MassProperty4, MassProperty5, MassProperty6, MassProperty7, MassProperty8, MassProperty9, MassProperty10, MassProperty11, MassProperty12, EdgeCount, DrwSheetBMPPathName) VALUES({0}, {1}, @configurationName, @drawingSheetName, {2}, @failedFeatureList, @massProperty1, @massProperty2, @massProperty3, @massProperty4, @massProperty5, @massProperty6, @massProperty7, @massProperty8, @massProperty9, @massProperty10, @massProperty11, @massProperty12, {3}, @bmpPath)", taskId1, fileId, featureCount, edgeCount), conn, tr);
 					cmd.Parameters.AddWithValue("@configurationName", configurationName);
 					cmd.Parameters.AddWithValue("@drawingSheetName", drawingSheetName);
 					cmd.Parameters.AddWithValue("@failedFeatureList", faildeFeatureList);
 					cmd.Parameters.AddWithValue("@bmpPath", bmpPath);
+					for (int i = 0; i < 12; i++)
+					{
+						cmd.Parameters.AddWithValue("@massProperty" + (i + 1), mcd.MassProperties[i]);
+					}
 					cmd.ExecuteNonQuery();
 				}
 				foreach (DrawingSheetData dsd in report.DrawingSheetData)
@@ -423,7 +427,8 @@ namespace SolidWorks.DTS.Services
 		}//EnsureCoordinatorDBExistence
 
 		/// <summary>
-		/// Deletes the oldest fifth of finished batches, ordered by id, with all their child rows.
+		/// Deletes the oldest fifth of finished batches, ordered by id, with all their child rows, in
+		/// one transaction, then compacts the file.
 		/// </summary>
 		public static bool RemoveTasks(string source)
 		{
@@ -456,17 +461,18 @@ namespace SolidWorks.DTS.Services
 					return false;
 				}
 
-				//Purge those tasks
+				//Purge those tasks, all or none
+				SQLiteTransaction tr = conn.BeginTransaction();
 				foreach(int id in tasks)
 				{
 					// First query and remove results
 					cmd = new SQLiteCommand(string.Format("DELETE FROM TaskResults WHERE TaskId IN (SELECT Id FROM Tasks T WHERE T.BatchId = {0})", id.ToString()), conn);
 					cmd.ExecuteNonQuery();
 					// Remove Logs
-					cmd = new SQLiteCommand(string.Format("DELETE FROM TaskLogs L WHERE L.TaskId IN (SELECT Id FROM Tasks T WHERE T.BatchId = {0})", id.ToString()), conn);
+					cmd = new SQLiteCommand(string.Format("DELETE FROM TaskLogs WHERE TaskId IN (SELECT Id FROM Tasks T WHERE T.BatchId = {0})", id.ToString()), conn);
 					cmd.ExecuteNonQuery();
 					// Remove References
-					cmd = new SQLiteCommand(string.Format("DELETE FROM TaskReferences R WHERE R.TaskId IN (SELECT Id FROM Tasks T WHERE T.BatchId = {0})", id.ToString()), conn);
+					cmd = new SQLiteCommand(string.Format("DELETE FROM TaskReferences WHERE TaskId IN (SELECT Id FROM Tasks T WHERE T.BatchId = {0})", id.ToString()), conn);
 					cmd.ExecuteNonQuery();
 					//Remove Atoms
 					cmd = new SQLiteCommand(string.Format("DELETE FROM TaskAtoms WHERE BatchId = {0}", id.ToString()), conn);
@@ -478,6 +484,9 @@ namespace SolidWorks.DTS.Services
 					cmd = new SQLiteCommand(string.Format("DELETE FROM Tasks WHERE Id = {0} OR BatchId = {1}", id.ToString(), id.ToString()), conn);
 					cmd.ExecuteNonQuery();
 				}
+				tr.Commit();
+				// The freed pages are given back, so the file shrinks.
+				new SQLiteCommand("VACUUM", conn).ExecuteNonQuery();
 			}
 			catch (Exception)
 			{
@@ -497,7 +506,7 @@ namespace SolidWorks.DTS.Services
 		public static void CompactCoordinatorDB()
 		{
 			string sourceDB = SolidWorks.DTS.Common.DTSSettings.DatabaseLocation;
-			string connectionString = String.Format("Data Source={0};Pooling=true;FailIfMissing=false", sourceDB);
+			string connectionString = String.Format("Data Source={0};Pooling=true;FailIfMissing=false;Enlist=False", sourceDB);
 
 			FileInfo fi = new FileInfo(sourceDB);
 			// Integer megabytes round down, so a 1,048,575 byte file counts as 0.

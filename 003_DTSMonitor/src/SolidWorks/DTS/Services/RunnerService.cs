@@ -221,7 +221,10 @@ namespace SolidWorks.DTS.Services
                     InitNode(user);
                     connected = proxy.Connect(node);
                     proxy.Close();
-                    // Creates the separate thread to check the connection status
+                    // Creates the separate thread to check the connection status; timers of an
+                    // earlier connect are stopped first, so only this one runs.
+                    if (pingTimer != null) pingTimer.Dispose();
+                    if (connectionTimer != null) { connectionTimer.Dispose(); connectionTimer = null; }
                     pingTimer = new Timer(new TimerCallback(Pinger), null, 60000, 60000);
                 }
                 catch (System.TimeoutException e)
@@ -530,11 +533,12 @@ namespace SolidWorks.DTS.Services
         {
             lock (((ICollection)dataSources).SyncRoot)
             {
+                XmlTextWriter xmlWriter = null;
                 try
                 {
                     // The file is overwritten in UTF-16. Each user element holds one source
                     // element per version, with the data source as its text.
-                    XmlTextWriter xmlWriter = new XmlTextWriter(GetDataSourcesLocation(), Encoding.Unicode);
+                    xmlWriter = new XmlTextWriter(GetDataSourcesLocation(), Encoding.Unicode);
                     // Writing XML in manual mode
                     xmlWriter.WriteStartDocument();
                     xmlWriter.WriteStartElement("datasources");
@@ -555,7 +559,7 @@ namespace SolidWorks.DTS.Services
                     xmlWriter.WriteEndDocument();
                     xmlWriter.Close();
                 }
-                catch (Exception e) { log.WriteError(e); }
+                catch (Exception e) { log.WriteError(e); if (xmlWriter != null) xmlWriter.Close(); }
             }
         }
 
@@ -709,7 +713,9 @@ namespace SolidWorks.DTS.Services
                 // 60 s instead. Only one of the two timers runs at a time.
                 if (!connected)
                 {
-                    // Creates the timer to try to reconnect to the coordinator
+                    // Creates the timer to try to reconnect to the coordinator, in place of any
+                    // running one
+                    if (connectionTimer != null) connectionTimer.Dispose();
                     connectionTimer = new Timer(new TimerCallback(Connector), null, 60000, 60000);
                     // Lost connection - lost interest till the connection is reestablished
                     if (pingTimer != null) { pingTimer.Dispose(); pingTimer = null; }

@@ -32,8 +32,8 @@ namespace SolidWorks.DTS.Services
         private Thread popupThread;
 
         /// <summary>
-        /// Every process ID this instance has started; KillZombieSWProcesses kills only IDs found
-        /// here, so processes started elsewhere are left alone.
+        /// Every process ID this instance has started, less those KillZombieSWProcesses found ended;
+        /// it kills only IDs found here, so processes started elsewhere are left alone.
         /// </summary>
         List<int> processIds; // list of process IDs
 
@@ -380,7 +380,8 @@ namespace SolidWorks.DTS.Services
         private bool IsMemoryConsumptionExceeded()
         {
             // True once memory exceeds 1.8 times the startup baseline, for example 200 MB at start
-            // and more than 360 MB now.
+            // and more than 360 MB now. Refresh drops the figures the Process object cached.
+            process.Refresh();
             return ((double)process.WorkingSet64 / workingSet) > RESTART_MEMORY_CONSUMPTION_RATIO;
         }
 
@@ -485,11 +486,13 @@ namespace SolidWorks.DTS.Services
                 foreach (string path in refPaths) // add the task's reference paths to the list
                 {
                     // Search folders form a ";"-separated list. A path counts as present if it
-                    // appears followed by ";" or ends the list, so no duplicates are added.
+                    // appears followed by ";" or ends the list, so no duplicates are added. A list
+                    // whose last entry has no ";" gets one before the new path.
                     if (!referencesPath.Contains(path + ";")) // first check if the folder is already in the list
                     {
                         if (!referencesPath.EndsWith(path)) // check if the folder is already in the list at the end
                         {
+                            if (referencesPath.Length > 0 && !referencesPath.EndsWith(";")) referencesPath += ";";
                             referencesPath += path + ";";
                         }
                     }
@@ -606,9 +609,8 @@ namespace SolidWorks.DTS.Services
         /// <summary>
         /// Expects lowercased text. Checks run in order and the first match wins, so the specific
         /// phrases must come before broad ones such as "swdocumentmgr" and "missing". The catch-all
-        /// "missing" comes before "document version missing", "sw version missing" and "file is
-        /// missing references", so those never produce their own results. Unmatched text gives
-        /// Failed.
+        /// "missing" comes after "document version missing", "sw version missing" and "file is
+        /// missing references", so those produce their own results. Unmatched text gives Failed.
         /// </summary>
         private TaskResult GetTaskResult(string error)
         {
@@ -678,10 +680,6 @@ namespace SolidWorks.DTS.Services
             {
                 return TaskResult.ModelTooLarge;
             }
-            if (error.IndexOf("missing") != -1)
-            {
-                return TaskResult.InvalidCommand;
-            }
             if (error.IndexOf("destination not found") != -1)
             {
                 return TaskResult.InvalidDestination;
@@ -717,6 +715,10 @@ namespace SolidWorks.DTS.Services
             if (error.IndexOf("file is missing references") != -1)
             {
                 return TaskResult.MissingDocRefs;
+            }
+            if (error.IndexOf("missing") != -1)
+            {
+                return TaskResult.InvalidCommand;
             }
             if (error.IndexOf("unable to set auto-update bom") != -1)
             {
@@ -789,13 +791,17 @@ namespace SolidWorks.DTS.Services
                         int swPID = proc.Id;
                         if (process.Id != swPID)
                         {
-                            if (processIds.Contains(swPID))
+                            // An id whose process has ended may be reused by another program, so the
+                            // name is checked too.
+                            if (processIds.Contains(swPID) && string.Compare(proc.ProcessName, SWCS_PROCESS_NAME, true) == 0)
                             {
                                 proc.Kill();
                                 processIds.Remove(swPID);
                             }
                         }
                     }
+                    // Ids whose processes have ended are dropped, so only live ones are kept.
+                    processIds.RemoveAll(id => !Array.Exists(existingProcesses, p => p.Id == id));
                 }
             }
             catch (Exception) { }

@@ -126,8 +126,8 @@ namespace SolidWorks.DTS.Services
         }
 
         /// <summary>
-        /// Runs on a timer thread. The timer is disposed under the lock, but the instance is closed
-        /// afterward through CloseInstance, which takes the lock again.
+        /// Runs on a timer thread. The timer is disposed and the instance closed under the same
+        /// lock, and only while no task runs, so a task started meanwhile keeps its instance.
         /// </summary>
         private void IdleInstanceCloser(Object state)
         {
@@ -139,10 +139,9 @@ namespace SolidWorks.DTS.Services
                     instanceIdleTimer.Dispose();
                     instanceIdleTimer = null;
                 }
-            }
 
-           
-            CloseInstance();
+                if (task == null) CloseInstance();
+            }
         }
 
         /// <summary>
