@@ -71,7 +71,7 @@ namespace SolidWorks.DTS.Common
         {
             foreach (OperationDescription opDesc in this.Endpoint.Contract.Operations)
             {
-                DataContractSerializerOperationBehavior dcsob = opDesc.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+                DataContractSerializerOperationBehavior dcsob = opDesc.Behaviors.Find<DataContractSerializerOperationBehavior>();
                 if (dcsob != null)
                     dcsob.MaxItemsInObjectGraph = DTSEndpoint.MaxItemsInObjectGraph;
             }

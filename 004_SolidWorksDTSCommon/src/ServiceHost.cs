@@ -23,7 +23,7 @@ namespace SolidWorks.DTS.Common
             {
                 foreach (OperationDescription operation in endpoint.Contract.Operations)
                 {
-                    DataContractSerializerOperationBehavior dataContractBehavior = operation.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+                    DataContractSerializerOperationBehavior dataContractBehavior = operation.Behaviors.Find<DataContractSerializerOperationBehavior>();
                     if (dataContractBehavior != null)
                     {
                         dataContractBehavior.MaxItemsInObjectGraph = DTSEndpoint.MaxItemsInObjectGraph;

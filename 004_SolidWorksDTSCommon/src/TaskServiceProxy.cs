@@ -63,8 +63,7 @@ namespace SolidWorks.DTS.Common
             foreach (OperationDescription op in this.Endpoint.Contract.Operations)
             {
                 DataContractSerializerOperationBehavior dataContractBehavior =
-                    op.Behaviors.Find<DataContractSerializerOperationBehavior>()
-                    as DataContractSerializerOperationBehavior;
+                    op.Behaviors.Find<DataContractSerializerOperationBehavior>();
 
                 // An operation without a data-contract serializer behavior keeps its settings
                 // unchanged.
