@@ -70,8 +70,8 @@ namespace SolidWorks.DTS.Common
             ports[ServiceNameNode].ValidateRange(PortDefaultNumberNode);
             ports[ServiceNameTask].ValidateRange(PortDefaultNumberTask);
             
-            // True only if every port, including any extra ones read from the file, is in the OK
-            // state.
+            // True only if every port, including any extra ones read from the file, is in the
+            // Valid state.
             foreach (Port port in ports.Values)
             {
                if (port.PortState != PortState.Valid)

@@ -140,8 +140,8 @@ namespace SolidWorks.DTS.Common
         }
 
         /// <summary>
-        /// Because of the constructor above, the clone drops the directories, file names and
-        /// property tokens.
+        /// Goes through the constructor above, so the clone carries the directories, file names
+        /// and property tokens.
         /// </summary>
         public override object Clone()
         {
