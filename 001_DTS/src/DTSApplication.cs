@@ -58,7 +58,7 @@ namespace DTS
 
         /// <summary>
         /// Any interface passed in must be the concrete DTSAtomTask, or the cast throws; types
-        /// other than Conversion yield a null atom.
+        /// other than FileConversion yield a null atom.
         /// </summary>
         void ConvertToAtom(IDTSAtomTask dtsAtomInterface, Options options, out AtomTask atom)
         {
@@ -125,7 +125,7 @@ namespace DTS
         }
 
         /// <summary>
-        /// Only Conversion batches get options; every other type sends null options.
+        /// Only FileConversion batches get options; every other type sends null options.
         /// </summary>
         void ConvertToOptions(TaskType type, IDTSOptions dtsOptionsInterface, out Options options)
         {

@@ -5,7 +5,7 @@ using SolidWorks.DTS.Common;
 namespace DTS
 {
     /// <summary>
-    /// Type must equal the Conversion TaskType value, or the atom is dropped to null when the batch
+    /// Type must equal the FileConversion TaskType value, or the atom is dropped to null when the batch
     /// is sent.
     /// </summary>
     [GuidAttribute("50A8C066-BA89-4b04-BC68-84D19A8418D7")]

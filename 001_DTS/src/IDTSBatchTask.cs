@@ -5,7 +5,7 @@ using SolidWorks.DTS.Common;
 namespace DTS
 {
     /// <summary>
-    /// Type selects how options are read; only Conversion gets options.
+    /// Type selects how options are read; only FileConversion gets options.
     /// </summary>
     [GuidAttribute("7572E544-5A3F-4492-A3EB-0D7CB635E847")]
     public interface IDTSBatchTask
