@@ -368,7 +368,7 @@ namespace SolidWorks.DTS.Services
 			while (poolConsumer.WaitEvents())
 			{
 				List<AtomTask> taskList = null;
-				List<BatchTask> unfinishedBatchList = null;
+				List<BatchTask> finishedBatchList = null;
 				bool changedBatchList = false;
 
 				int runningTasks = 0;
@@ -384,10 +384,10 @@ namespace SolidWorks.DTS.Services
 					{
 						taskList = databaseMgr.GetFreeTasksFromPool();
 						// Batch statuses are synced only when no free atoms are left. Batches it
-						// returns as unfinished get a Completing report.
+						// returns as finished get a Completed report.
 						if (taskList.Count == 0)
 						{
-							unfinishedBatchList = databaseMgr.SyncBatchStatuses(out changedBatchList);
+							finishedBatchList = databaseMgr.SyncBatchStatuses(out changedBatchList);
 						}
 					}
 				}
@@ -402,9 +402,9 @@ namespace SolidWorks.DTS.Services
 					queueConsumer.ConsumeEvent.Set();
 				}
 
-				if (unfinishedBatchList != null && unfinishedBatchList.Count > 0)
+				if (finishedBatchList != null && finishedBatchList.Count > 0)
 				{
-					foreach (BatchTask batch in unfinishedBatchList)
+					foreach (BatchTask batch in finishedBatchList)
 					{
 						CompletionReport report = new CompletionReport();
 
