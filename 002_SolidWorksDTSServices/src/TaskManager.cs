@@ -215,7 +215,7 @@ namespace SolidWorks.DTS.Services
 			lock (databaseMgr)
 			{
 				// Atom ids whose executors must stop are collected in stoppedTasks. The returned
-				// ids are reported as Cancelling.
+				// ids are reported as Terminated.
 				terminatedTasks = databaseMgr.TerminateTask((BatchTask)task, ref stoppedTasks);
 			}
 
@@ -245,11 +245,11 @@ namespace SolidWorks.DTS.Services
 
 		public void UpdateTaskStatus(AtomTask task)
 		{
-			// Running is stored as Assigned, so the pool and the database only see Assigned for
+			// Running is stored as Pooled, so the pool and the database only see Pooled for
 			// work handed to an executor.
 			if(task.Status == TaskState.Running)
 			{
-				// Reports marked as running cause this state. Need to be changed to assigned.
+				// Reports marked as running cause this state. Need to be changed to pooled.
 				task.Status = TaskState.Pooled;
 			}
 
@@ -257,7 +257,7 @@ namespace SolidWorks.DTS.Services
 			// state.
 			if (task.Status == TaskState.Aborted || (task.Status == TaskState.Failed && task.Result == TaskResult.ExecutorCrashed))
             {
-				// Each crash or abort counts one retry. Retried 0 and 1 go back to Assigned and
+				// Each crash or abort counts one retry. Retried 0 and 1 go back to Pooled and
 				// become 1 and 2. At 2 the task is marked Failed, so a task runs at most three
 				// times.
 				if (task.Retried > 1)
@@ -486,7 +486,7 @@ namespace SolidWorks.DTS.Services
 				{
 					return;
 				}
-				// An execution report for a Cancelling atom leaves the database untouched.
+				// An execution report for a Terminated atom leaves the database untouched.
 				// HandleReport still forwards the report, with the atom's Id.
 				if (task.Status == TaskState.Terminated)
 				{
@@ -572,7 +572,7 @@ namespace SolidWorks.DTS.Services
 							if (batchTask != null)
 							{
 								version = batchTask.Version;
-								// The creator is recorded as executor so the Cancelling report
+								// The creator is recorded as executor so the Terminated report
 								// goes back to the requester.
 								batchTask.Executor = taskCreator;
 								terminatedList = databaseMgr.TerminateTask(batchTask, ref stoppedTasks);
