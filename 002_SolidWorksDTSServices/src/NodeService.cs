@@ -332,7 +332,7 @@ namespace SolidWorks.DTS.Services
         private bool PingNodes(Node[] pingNodes)
         {
             List<string> noResponseNodes = new List<string>();
-            bool status = false;
+            bool anyIdle = false;
 
             foreach (Node node in pingNodes)
             {
@@ -353,7 +353,7 @@ namespace SolidWorks.DTS.Services
 
                             if (powerTask.Status == NodeState.Idle)
                             {
-                                status = true;
+                                anyIdle = true;
                             }
                         }
                     }
@@ -382,7 +382,7 @@ namespace SolidWorks.DTS.Services
                 }
             }
 
-            return status;
+            return anyIdle;
         }
     }
 }
