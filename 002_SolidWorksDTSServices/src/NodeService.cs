@@ -268,14 +268,14 @@ namespace SolidWorks.DTS.Services
 
                     try
                     {
-                        // `requests` is passed by ref, so the task service can change the
+                        // `requests` is passed as out, so the task service sets the
                         // outstanding count.
                         Node[] availableNodes = taskService.NodesAvailable(randomNodes.ToArray(), out requests);
                         taskService.Close();
 
                         if (availableNodes != null && availableNodes.Length > 0)
                         {
-                            // While at least one pinged node is still OnCall, another round is
+                            // While at least one pinged node is still Idle, another round is
                             // triggered for any remaining requests.
                             if (PingNodes(availableNodes))
                             {
@@ -327,7 +327,7 @@ namespace SolidWorks.DTS.Services
 
         /// <summary>
         /// Updates each node's status from its ping. Nodes that time out or fail to communicate are
-        /// removed. Returns true if any node is OnCall.
+        /// removed. Returns true if any node is Idle.
         /// </summary>
         private bool PingNodes(Node[] pingNodes)
         {
