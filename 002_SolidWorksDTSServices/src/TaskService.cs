@@ -193,7 +193,6 @@ namespace SolidWorks.DTS.Services
                 {
                     break;
                 }
-                int taskId = request.Id;
 
                 Common.RunnerServiceProxy runnerServiceProxy = Common.RunnerServiceProxy.Create(new Common.DummyRunnerCallback(), node.Machine);
                 try
