@@ -202,7 +202,7 @@ namespace SolidWorks.DTS.Services
             {
                 // Waits out the 30 s quarantine, then wakes the request loop so the freed node can
                 // be picked.
-                Thread.Sleep(30000);
+                Thread.Sleep((int)DTSTimeout.NodeQuarantineTimeout);
                 consumer.ConsumeEvent.Set();
             }
         }
@@ -223,7 +223,7 @@ namespace SolidWorks.DTS.Services
                     // TickCount rollover. With Quarantine = int.MaxValue - 1000 and tickCount =
                     // int.MinValue + 1000, the difference is 2001. A Quarantine of 0 means never
                     // quarantined.
-                    bool inQuarantine = node.Quarantine != 0 && tickCount - node.Quarantine < 30000;
+                    bool inQuarantine = node.Quarantine != 0 && tickCount - node.Quarantine < (int)DTSTimeout.NodeQuarantineTimeout;
 
                     if (node.Status == NodeState.Idle && !inQuarantine)
                     {

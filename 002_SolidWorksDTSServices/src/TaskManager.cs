@@ -56,7 +56,7 @@ namespace SolidWorks.DTS.Services
 			queueConsumer.ConsumeEvent.Set();
 
 			// The scheduler runs at once, then every 60 s.
-			schedulerTimer = new Timer(new TimerCallback(BatchScheduler), null, 0, 60000);
+			schedulerTimer = new Timer(new TimerCallback(BatchScheduler), null, 0, (int)DTSTimeout.SchedulerTimeout);
 		}
 
 		public void Dispose()
@@ -145,7 +145,7 @@ namespace SolidWorks.DTS.Services
 			}
 
 			// Batch has been added. Fire batch scheduler to quickly queue any scheduled tasks.
-			schedulerTimer.Change(0, 60000);
+			schedulerTimer.Change(0, (int)DTSTimeout.SchedulerTimeout);
 
 			return ret;
 		}
@@ -424,7 +424,7 @@ namespace SolidWorks.DTS.Services
 			while (reportConsumer.WaitEvents())
 			{
 				// Delay before starting report processing
-				Thread.Sleep(10000);
+				Thread.Sleep((int)DTSTimeout.ReportConsumerTimeout);
 
 				List<ExecutionReport> executionList = null;
 				List<CompletionReport> completionList = null;
@@ -643,11 +643,11 @@ namespace SolidWorks.DTS.Services
 				{
 					// A single-shot timer is used. Each further failure pushes the wake-up back
 					// another 10 s, so a burst of failures leads to one redelivery pass.
-					reportConsumerDelayTimer = new Timer(new TimerCallback(DelayedReportConsumer), null, 10000, Timeout.Infinite);
+					reportConsumerDelayTimer = new Timer(new TimerCallback(DelayedReportConsumer), null, (int)DTSTimeout.ReportConsumerTimeout, Timeout.Infinite);
 				}
 				else
 				{
-					reportConsumerDelayTimer.Change(10000, Timeout.Infinite);
+					reportConsumerDelayTimer.Change((int)DTSTimeout.ReportConsumerTimeout, Timeout.Infinite);
 				}
 			}
 		}
