@@ -1707,11 +1707,11 @@ namespace DTSMonitor
             if (dataSyncRequestCounter > 10 | instant)
             {
                 // The 20 s period holds until UpdateGridsProc sets the next interval.
-                dataSyncTimer.Change(0, 20000);
+                dataSyncTimer.Change(0, (int)DTSTimeout.DataSyncTimeout);
             }
             else
             {
-                dataSyncTimer.Change(1500, 20000);
+                dataSyncTimer.Change((int)DTSTimeout.DataSyncDelayTimeout, (int)DTSTimeout.DataSyncTimeout);
             }
         }
 
@@ -1770,11 +1770,11 @@ namespace DTSMonitor
                 // every 2 minutes.
                 if (tabControl.SelectedIndex == 0 && Visible)
                 {
-                    waitTime = 20000;
+                    waitTime = (int)DTSTimeout.DataSyncTimeout;
                 }
                 else
                 {
-                    waitTime = 120000;
+                    waitTime = (int)DTSTimeout.DataSyncLazyTimeout;
                 }
 
                 // Tasks are fetched only when the node list came back, so an unreachable
@@ -2317,7 +2317,7 @@ namespace DTSMonitor
             // Let the user know the selected folder doesn't exist
             else if (uMsg == BFFM_SELCHANGED)
             {
-                StringBuilder path = new StringBuilder(260);
+                StringBuilder path = new StringBuilder(SolidWorks.DTS.Common.Shell32.MAX_PATH);
                 uint result = SolidWorks.DTS.Common.Shell32.SHGetPathFromIDList(lParam, path);
                 if (result == 1)
                 {
@@ -2511,9 +2511,9 @@ namespace DTSMonitor
             // Created before connecting, because ConnectToNetwork calls RequestDataSync. The first
             // sync runs after 1.5 s, then every 20 s; the ping timer fires every minute.
             this.dataSyncTimer = new System.Threading.Timer(DataSyncer, null,
-                1500, 20000);
+                (int)DTSTimeout.DataSyncDelayTimeout, (int)DTSTimeout.DataSyncTimeout);
             this.callbackTimer = new System.Threading.Timer(CallbackRefresh, null,
-                60000, 60000);
+                (int)DTSTimeout.CallbackRefreshTimeout, (int)DTSTimeout.CallbackRefreshTimeout);
 
             // Reconnects at startup only when a coordinator name was saved.
             if (!string.IsNullOrEmpty(this.coordinator))
