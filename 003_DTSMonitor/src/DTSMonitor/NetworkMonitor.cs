@@ -677,8 +677,7 @@ namespace DTSMonitor
                         }
                         else
                         {
-                            DateTime modified = DateTime.MinValue;
-                            task.Modified = modified;
+                            task.Modified = DateTime.MinValue;
                         }
                     }
                 }
@@ -1189,7 +1188,7 @@ namespace DTSMonitor
             if (!batch.Creator.Equals(identity))
             {
                 // The user is not the one who created the task, confirm delete
-                string question = string.Format(genResMgr.GetString("MSG_TASK_NOT_SCHEDULED_BY_YOU"), row.Cells[(int)taskColTitle.Index].Value.ToString());
+                string question = string.Format(genResMgr.GetString("MSG_TASK_NOT_SCHEDULED_BY_YOU"), row.Cells[taskColTitle.Index].Value.ToString());
                 result = ShowMessageBox(question, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
             }
 
@@ -2576,8 +2575,7 @@ namespace DTSMonitor
         private void nodeCoordinatorCombo_TextUpdate(object sender, EventArgs e)
         {
             // Also wired to SelectedValueChanged, so picking an MRU entry enables connect as well.
-            bool enabled = this.nodeCoordinatorCombo.Text.Length > 0;
-            this.nodeConnectButton.Enabled = enabled;
+            this.nodeConnectButton.Enabled = this.nodeCoordinatorCombo.Text.Length > 0;
         }
 
         private void networkHelpButton_Click(object sender, EventArgs e)
