@@ -66,15 +66,15 @@ namespace DTSMonitor
 
         private static void MonitorThread()
         {
-            bool connect = true;
+            bool hidden = true;
 
-            // The out parameter always replaces the initial value. With no arguments, connect ends
+            // The out parameter always replaces the initial value. With no arguments, hidden ends
             // up false.
-            HandleArguments(args, out connect);
+            HandleArguments(args, out hidden);
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new NetworkMonitor(connect));
+            Application.Run(new NetworkMonitor(hidden));
 
             // Closing the window lets the runner thread close the service host and lets Main
             // return.
@@ -97,17 +97,17 @@ namespace DTSMonitor
             }
         }
 
-        private static void HandleArguments(String[] args, out bool connect)
+        private static void HandleArguments(String[] args, out bool hidden)
         {
-            connect = false;
+            hidden = false;
 
             // go over command line arguments
             foreach (String arg in args)
             {
-                // if /hide is passed make connect true
+                // if /hide is passed make hidden true
                 if (String.Compare(arg, "/hide", true) == 0)
                 {
-                    connect = true;
+                    hidden = true;
                 }
             }
         }
