@@ -12,7 +12,7 @@ namespace DTSMonitor
         private BlockManager()
         {
             m_accessLock = new Object();
-            m_blockStack = new Dictionary<Object, BlockState_e>();
+            m_blockStates = new Dictionary<Object, BlockState_e>();
         }
          #region implementation
 
@@ -52,7 +52,7 @@ namespace DTSMonitor
 
             lock (m_accessLock)
             {
-                m_blockStack[pObjID] = state;                
+                m_blockStates[pObjID] = state;                
             }
             return true;
         }
@@ -63,7 +63,7 @@ namespace DTSMonitor
 
             lock (m_accessLock)
             {
-                result = m_blockStack.Remove(pObjID);                
+                result = m_blockStates.Remove(pObjID);                
             }
 
             return result;
@@ -81,11 +81,11 @@ namespace DTSMonitor
             {
                 if (state == BlockState_e.BM_NONE)
                 {
-                    result = (m_blockStack.Count > 0);                    
+                    result = (m_blockStates.Count > 0);                    
                 }
                 else
                 {
-                    result = m_blockStack.ContainsValue(state);                   
+                    result = m_blockStates.ContainsValue(state);                   
                 }
             }
 
@@ -95,7 +95,7 @@ namespace DTSMonitor
         #region data
 
         private readonly Object                             m_accessLock;                        
-        private Dictionary<Object, BlockState_e>            m_blockStack;
+        private Dictionary<Object, BlockState_e>            m_blockStates;
         #endregion
     }
 }

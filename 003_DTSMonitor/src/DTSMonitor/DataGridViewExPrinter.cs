@@ -66,7 +66,7 @@ namespace DTSMonitor
 
         public void Initialize(Graphics g)
         {
-            float n = 0;
+            float totalWidth = 0;
             // Header and row heights come from measuring the same sample text in each font.
             var headerSize = g.MeasureString("TEST", dataGridView.ColumnHeadersDefaultCellStyle.Font);
             headerHeight = headerSize.Height;
@@ -92,7 +92,7 @@ namespace DTSMonitor
                 // columns stay zero.
                 if (width > 0)
                     width += 10;
-                n += width;
+                totalWidth += width;
                 columnWidths.Add(width);
             }
             rowHeight *= 1.25f;

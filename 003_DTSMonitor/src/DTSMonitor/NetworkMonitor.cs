@@ -2295,7 +2295,7 @@ namespace DTSMonitor
         }
 
         // Callback used by the Folder Browse Dialog window.
-        public int BrowseCallBackProc(IntPtr hwnd, uint uMsg, IntPtr lParam, IntPtr wParam)
+        public int BrowseCallBackProc(IntPtr hwnd, uint uMsg, IntPtr lParam, IntPtr lpData)
         {
             const uint BFFM_INITIALIZED = 1;
             const uint BFFM_SELCHANGED = 2;
