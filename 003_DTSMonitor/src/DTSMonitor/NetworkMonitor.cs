@@ -317,7 +317,7 @@ namespace DTSMonitor
                     stateOverride = NodeStateOverride.Paused;
                     hasLaunchedCoordinator = true;
                     // connected is still false while ConnectToNetwork runs, so this only sets the
-                    // check marks. The Pause override reaches the service through
+                    // check marks. The Paused override reaches the service through
                     // SetOverridedState once ConnectTo succeeds.
                     UpdateNodeOverrideState(true);
                     DTSRegistry.SetValue(DTSRegistry.GetCurrentUserGeneral(true), DTSRegistry.RegHasLaunchedCoordinator, 1);
@@ -1445,8 +1445,8 @@ namespace DTSMonitor
         }
 
         /// <summary>
-        /// Shows stateOverride on the toolbar buttons and tray items. Pause checks pause, Idle
-        /// checks allow, and any other value (Resume) clears both. With inform set and a live
+        /// Shows stateOverride on the toolbar buttons and tray items. Paused checks pause, Allowed
+        /// checks allow, and any other value (None) clears both. With inform set and a live
         /// connection, it also sends the override and refreshes the node list.
         /// </summary>
         private void UpdateNodeOverrideState(bool inform)
@@ -1502,7 +1502,7 @@ namespace DTSMonitor
         private void pauseTasksOnThisComputerToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // CheckOnClick flips Checked before Click, so Checked already holds the new state.
-            // Unchecking sends Resume rather than the opposite override.
+            // Unchecking sends None rather than the opposite override.
             if (pauseTasksOnThisComputerToolStripMenuItem.Checked)
             {
                 stateOverride = NodeStateOverride.Paused;
