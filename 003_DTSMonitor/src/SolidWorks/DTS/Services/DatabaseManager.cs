@@ -177,7 +177,7 @@ namespace SolidWorks.DTS.Services
 				{
 					string status = Convert.ToInt32(report.Status).ToString();
 					string executorName;
-					string batchid = taskId.ToString();
+					string taskIdText = taskId.ToString();
 					if (report.Executor != null)
 					{
 						executorName = report.Executor.Machine.ToString();
@@ -188,7 +188,7 @@ namespace SolidWorks.DTS.Services
 						// string rather than a database NULL.
 						executorName = DBNull.Value.ToString();
 					}
-					SQLiteCommand cmd = new SQLiteCommand(string.Format("UPDATE TaskListTable SET Status = {0}, ComputerName = @computerName WHERE TaskID = {1}", status, batchid), conn, tr);
+					SQLiteCommand cmd = new SQLiteCommand(string.Format("UPDATE TaskListTable SET Status = {0}, ComputerName = @computerName WHERE TaskID = {1}", status, taskIdText), conn, tr);
 					cmd.Parameters.AddWithValue("@computerName", executorName);
 					cmd.ExecuteNonQuery();
 				}
@@ -301,7 +301,7 @@ namespace SolidWorks.DTS.Services
 					string configurationName = mcd.Configuration.ToString();
 					string drawingSheetName = DBNull.Value.ToString();
 					string featureCount = mcd.Features.ToString();
-					string faildeFeatureList = mcd.FailedFeatures.ToString();
+					string failedFeatureList = mcd.FailedFeatures.ToString();
 					string edgeCount = mcd.Edges.ToString();
 					string bmpPath = DBNull.Value.ToString();
 
@@ -310,7 +310,7 @@ namespace SolidWorks.DTS.Services
 					cmd = new SQLiteCommand(string.Format("INSERT INTO TaskResultTable(TaskID, FileID, ConfigurationName, DrawingSheetName, FeatureCount, FailedFeatureList, MassProperty1, MassProperty2, MassProperty3, MassProperty4, MassProperty5, MassProperty6, MassProperty7, MassProperty8, MassProperty9, MassProperty10, MassProperty11, MassProperty12, EdgeCount, DrwSheetBMPPathName) VALUES({0}, {1}, @configurationName, @drawingSheetName, {2}, @failedFeatureList, @massProperty1, @massProperty2, @massProperty3, @massProperty4, @massProperty5, @massProperty6, @massProperty7, @massProperty8, @massProperty9, @massProperty10, @massProperty11, @massProperty12, {3}, @bmpPath)", taskId1, fileId, featureCount, edgeCount), conn, tr);
 					cmd.Parameters.AddWithValue("@configurationName", configurationName);
 					cmd.Parameters.AddWithValue("@drawingSheetName", drawingSheetName);
-					cmd.Parameters.AddWithValue("@failedFeatureList", faildeFeatureList);
+					cmd.Parameters.AddWithValue("@failedFeatureList", failedFeatureList);
 					cmd.Parameters.AddWithValue("@bmpPath", bmpPath);
 					for (int i = 0; i < 12; i++)
 					{
@@ -330,7 +330,7 @@ namespace SolidWorks.DTS.Services
 					string configurationName = DBNull.Value.ToString();
 					string drawingSheetName = dsd.Sheet.ToString();
 					string featureCount = dsd.Features.ToString();
-					string faildeFeatureList = dsd.FailedFeatures.ToString();
+					string failedFeatureList = dsd.FailedFeatures.ToString();
 					string edgeCount = "NULL";
 					string bmpPath = dsd.BitmapPath.ToString();
 
@@ -339,7 +339,7 @@ namespace SolidWorks.DTS.Services
 					cmd = new SQLiteCommand(string.Format("INSERT INTO TaskResultTable(TaskID, FileID, ConfigurationName, DrawingSheetName, FeatureCount, FailedFeatureList, MassProperty1, MassProperty2, MassProperty3, MassProperty4, MassProperty5, MassProperty6, MassProperty7, MassProperty8, MassProperty9, MassProperty10, MassProperty11, MassProperty12, EdgeCount, DrwSheetBMPPathName) VALUES({0}, {1}, @configurationName, @drawingSheetName, {2}, @failedFeatureList, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}, {14}, {15}, @bmpPath)", taskId1, fileId, featureCount, "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", "NULL", edgeCount), conn, tr);
 					cmd.Parameters.AddWithValue("@configurationName", configurationName);
 					cmd.Parameters.AddWithValue("@drawingSheetName", drawingSheetName);
-					cmd.Parameters.AddWithValue("@failedFeatureList", faildeFeatureList);
+					cmd.Parameters.AddWithValue("@failedFeatureList", failedFeatureList);
 					cmd.Parameters.AddWithValue("@bmpPath", bmpPath);
 					cmd.ExecuteNonQuery();
 
