@@ -277,7 +277,7 @@ namespace SolidWorks.DTS.Services
 
 					taskLogNumber = (++taskResultNumber).ToString();
 					taskLogTypeId = 1.ToString();
-					message = warning.ToString().ToString();
+					message = warning.ToString();
 					cmd = new SQLiteCommand(string.Format("INSERT INTO TaskLogTable(TaskID, TaskLogNumber, TaskLogTypeID, TaskLog) VALUES({0}, {1}, {2}, @message)", taskId1, taskLogNumber, taskLogTypeId), conn, tr);
 					cmd.Parameters.AddWithValue("@message", message);
 					cmd.ExecuteNonQuery();

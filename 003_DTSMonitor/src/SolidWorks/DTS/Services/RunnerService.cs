@@ -789,7 +789,7 @@ namespace SolidWorks.DTS.Services
             // message saying why it is missing.
             string fileData = "";
             string eventText = string.Format("TaskID:{0}\nTaskStatus:{1}\nTaskResult:{2}\n\n",
-                    report.Id, report.Status, ((ExecutionReport)report).Result);
+                    report.Id, report.Status, report.Result);
 
             // The journal path depends on the CAD version the task ran with.
             string logFilePath = SWRunner.GetSWApiPerformanceJournalPath(report.Version);
