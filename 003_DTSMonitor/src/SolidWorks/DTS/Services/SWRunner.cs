@@ -755,12 +755,12 @@ namespace SolidWorks.DTS.Services
         /// </summary>
         public int IsSWRunning()
         {
-            Process[] process = Process.GetProcesses();
+            Process[] processes = Process.GetProcesses();
 
             const string SWCS_PROCESS_NAME = "sldworks";
 
             int count = 0;
-            foreach (Process proc in process)
+            foreach (Process proc in processes)
             {
                 if (string.Compare(proc.ProcessName, SWCS_PROCESS_NAME, true) == 0)
                 {
