@@ -847,38 +847,38 @@ namespace SolidWorks.DTS.Services
                         string windowText = buffer.ToString();
                         if (windowText.StartsWith("SolidWorks") || windowText.Contains("Sldworks.exe"))
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_RETURN), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_RETURN), IntPtr.Zero);
                         }
                         else if (windowText == "Microsoft Visual C++ Debug Library")
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_RETURN), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_RETURN), IntPtr.Zero);
                         }
                         else if (windowText == "SwBackOffice Start Saving - 9001")
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_RETURN), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_RETURN), IntPtr.Zero);
                         }
                         else if (windowText == "SwBackOffice End Saving - 9002")
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_RETURN), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_RETURN), IntPtr.Zero);
                         }
                         else if (IsShellWindow(hand))
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_ESC), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_ESC), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_ESCAPE), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_ESCAPE), IntPtr.Zero);
                         }
                         else if (windowText == "Microsoft Windows")
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_ESC), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_ESC), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_ESCAPE), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_ESCAPE), IntPtr.Zero);
                         }
                         else if (windowText == "Failed to Obtain A Valid License for SolidWorks Task Scheduler")
                         {
-                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(DIVK_RETURN), IntPtr.Zero);
-                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(DIVK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYDOWN, new IntPtr(VK_RETURN), IntPtr.Zero);
+                            User32.PostMessage(hand, User32.WM_KEYUP, new IntPtr(VK_RETURN), IntPtr.Zero);
                             // Without a license no task can proceed, so the process is stopped
                             // from this thread; the self-join check in ExitProcess allows this.
                             ExitProcess();
@@ -931,8 +931,8 @@ namespace SolidWorks.DTS.Services
 
         private const int SEARCH_FOLDER_DOCUMENTS = 0; // document search folders
 
-        private const uint DIVK_RETURN = 13;
-        private const uint DIVK_ESC = 27;
+        private const uint VK_RETURN = 13;
+        private const uint VK_ESCAPE = 27;
 
         private const uint RESTART_INSTANCE_COUNT = 500;
         private const double RESTART_MEMORY_CONSUMPTION_RATIO = 1.8;
