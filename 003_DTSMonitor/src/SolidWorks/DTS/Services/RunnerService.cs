@@ -74,9 +74,9 @@ namespace SolidWorks.DTS.Services
 
         private bool IsFree()
         {
-            // Suspended is checked first, so it wins over everything else, including idleness.
+            // Paused is checked first, so it wins over everything else, including idleness.
             if (overrideState == NodeStateOverride.Paused) return false;
-            // OverdrivenState makes the node free whether or not the machine is idle or the runner
+            // Allowed makes the node free whether or not the machine is idle or the runner
             // is busy.
             if (overrideState == NodeStateOverride.Allowed) return true;
             return idleMonitor.IsIdle() && taskRunner.IsFree();
@@ -91,7 +91,7 @@ namespace SolidWorks.DTS.Services
             if (result) result = taskRunner.IsSupported(task);
             if (result)
             {
-                // The coordinator is told Busy with the task id before the task starts, so it does
+                // The coordinator is told Processing with the task id before the task starts, so it does
                 // not send a second task in the meantime.
                 UpdateNodeStatus(NodeState.Processing, task.InternalId);
                 taskRunner.RunAtomTask(task);
@@ -346,8 +346,8 @@ namespace SolidWorks.DTS.Services
             if (connected)
                 if (node.Status != NodeState.Processing)
                 {
-                    // A Busy node keeps its state until its task finishes. Only non-busy nodes are
-                    // switched between Free and Running here.
+                    // A Processing node keeps its state until its task finishes. Only other nodes are
+                    // switched between Idle and Busy here.
                     UpdateStatus(IsFree());
                 }
             // The client is only notified when the idle monitor raised the event.
@@ -385,8 +385,8 @@ namespace SolidWorks.DTS.Services
                 // handled by the coordinator anyway.
                 lock (taskRunner)
                 {
-                    // The CAD instance is closed before the node is reported as Running, so a
-                    // running machine does not keep it open.
+                    // The CAD instance is closed before the node is reported as Busy, so a
+                    // busy machine does not keep it open.
                     taskRunner.CloseInstance();
                 }
                 UpdateNodeStatus(NodeState.Busy, 0);
@@ -443,7 +443,7 @@ namespace SolidWorks.DTS.Services
                 log.WriteError(e);
                 throw;
             }
-            // Once the result has been sent, the node is set back to Free or Running according to
+            // Once the result has been sent, the node is set back to Idle or Busy according to
             // the override and idle state.
             UpdateStatus(IsFree());
         }

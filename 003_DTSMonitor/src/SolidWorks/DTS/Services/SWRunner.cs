@@ -519,8 +519,8 @@ namespace SolidWorks.DTS.Services
                     report.Result = GetTaskResult(errorDescription.ToLower());
                     if (report.Result == TaskResult.FailedAlreadyUpToDate)
                     {
-                        // AlreadyUpToDate on a retried task means an earlier attempt did the
-                        // conversion, so it is reported as Success.
+                        // FailedAlreadyUpToDate on a retried task means an earlier attempt did the
+                        // conversion, so it is reported as Succeeded.
                         if (task.Retried > 0)
                         {
                             report.Result = TaskResult.Succeeded;
@@ -537,7 +537,7 @@ namespace SolidWorks.DTS.Services
                     report.Result = TaskResult.Succeeded;
                     report.Status = TaskState.Completed;
                 }
-                // With UpdateConverted set, the status is always Success, whatever the result
+                // With UpdateConverted set, the status is always Completed, whatever the result
                 // code.
                 if (bUpdateAll)
                 {
@@ -545,7 +545,7 @@ namespace SolidWorks.DTS.Services
                 }
 
                 ReadWarnings(ref report, warningFile);
-                // A successful result becomes SuccessWithWarnings when the warning file held any
+                // A successful result becomes CompletedWithWarning when the warning file held any
                 // "warning:" lines.
                 if ((report.Result == TaskResult.Succeeded) && (report.Warnings.Length > 0))
                 {
