@@ -374,7 +374,7 @@ namespace SolidWorks.DTS.Services
                 // if the node idled by the idle timeout it means it has no local tasks to be performed,
                 // but possibly it may take a coordinated task to be run already. Thus it's just imposible to
                 // update it's state w/o having involved the coordinator.
-                // Any local tasks may only be run if the node is in the Free state.
+                // Any local tasks may only be run if the node is in the Idle state.
                 // Local tasks don't have to be reported to the coordinator, the runner node handles them on its own.
                 UpdateNodeStatus(NodeState.Idle, 0);
             }

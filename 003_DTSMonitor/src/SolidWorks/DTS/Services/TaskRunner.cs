@@ -59,7 +59,7 @@ namespace SolidWorks.DTS.Services
 
                 task.Started = DateTime.Now;
 
-                // Only Conversion tasks get a delegate; for other types it is null and the Thread
+                // Only FileConversion tasks get a delegate; for other types it is null and the Thread
                 // constructor throws.
                 taskThread = new Thread(GetTaskDelegate(task));
                 taskThread.Priority = ThreadPriority.Lowest;
