@@ -33,8 +33,8 @@ namespace SolidWorks.DTS.Services
 			// Start a timer with a one second interval to check idle status.
 			idleTimer = new Timer(IdleTimer,
 									  null,
-									  1000,
-									  1000);
+									  (int)DTSTimeout.SystemIdleTimerResolution,
+									  (int)DTSTimeout.SystemIdleTimerResolution);
 		}
 
 

@@ -225,7 +225,7 @@ namespace SolidWorks.DTS.Services
                     // earlier connect are stopped first, so only this one runs.
                     if (pingTimer != null) pingTimer.Dispose();
                     if (connectionTimer != null) { connectionTimer.Dispose(); connectionTimer = null; }
-                    pingTimer = new Timer(new TimerCallback(Pinger), null, 60000, 60000);
+                    pingTimer = new Timer(new TimerCallback(Pinger), null, (int)DTSTimeout.CoordinatorPingTimeout, (int)DTSTimeout.CoordinatorPingTimeout);
                 }
                 catch (System.TimeoutException e)
                 {
@@ -716,7 +716,7 @@ namespace SolidWorks.DTS.Services
                     // Creates the timer to try to reconnect to the coordinator, in place of any
                     // running one
                     if (connectionTimer != null) connectionTimer.Dispose();
-                    connectionTimer = new Timer(new TimerCallback(Connector), null, 60000, 60000);
+                    connectionTimer = new Timer(new TimerCallback(Connector), null, (int)DTSTimeout.ConnectionTimeout, (int)DTSTimeout.ConnectionTimeout);
                     // Lost connection - lost interest till the connection is reestablished
                     if (pingTimer != null) { pingTimer.Dispose(); pingTimer = null; }
                 }
@@ -742,7 +742,7 @@ namespace SolidWorks.DTS.Services
                 {
                     // Connection reestablished
                     // recreate the PingTimer
-                    pingTimer = new Timer(new TimerCallback(Pinger), null, 60000, 60000);
+                    pingTimer = new Timer(new TimerCallback(Pinger), null, (int)DTSTimeout.CoordinatorPingTimeout, (int)DTSTimeout.CoordinatorPingTimeout);
                     // no need to check connections anymore
                     if (connectionTimer != null) { connectionTimer.Dispose(); connectionTimer = null; }
                 }

@@ -343,7 +343,7 @@ namespace SolidWorks.DTS.Services
                 {
                     if (wait)
                     {
-                        if (!process.WaitForExit(30000))
+                        if (!process.WaitForExit((int)DTSTimeout.ProcessCloseTimeout))
                         {
                             process.Kill();
                         }
