@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the node program DTSMonitor.exe under Mono (build it first: dotnet build DTS.sln).
-# Usage: 003_DTSMonitor/start-monitor.sh [/hide]     /hide starts it in the tray.
+# Usage: DTSMonitor/start-monitor.sh [/hide]     /hide starts it in the tray.
 # CONFIGURATION=Release runs the Release build. With no DISPLAY, it starts Xvfb on :99 (XVFB_DISPLAY).
 set -e
 dir="$(cd "$(dirname "$0")" && pwd)"
