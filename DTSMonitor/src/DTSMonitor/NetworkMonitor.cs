@@ -2307,10 +2307,10 @@ namespace DTSMonitor
 
             if (uMsg == BFFM_INITIALIZED)
             {
-                string tmp = this.workingFolderEdit.Text.Trim();
-                if (tmp != "")
+                string folder = this.workingFolderEdit.Text.Trim();
+                if (folder != "")
                 {
-                    SolidWorks.DTS.Common.User32.SendMessage(hwnd, BFFM_SETSELECTIONW, 1, tmp);
+                    SolidWorks.DTS.Common.User32.SendMessage(hwnd, BFFM_SETSELECTIONW, 1, folder);
                 }
             }
             // Let the user know the selected folder doesn't exist
@@ -2373,10 +2373,10 @@ namespace DTSMonitor
         private void browseButton_Click(object sender, EventArgs e)
         {
             SolidWorks.Utils.FolderBrowser.FolderBrowser fbd = new SolidWorks.Utils.FolderBrowser.FolderBrowser();
-            string tmp = this.workingFolderEdit.Text.Trim();
-            if (tmp != "")
+            string folder = this.workingFolderEdit.Text.Trim();
+            if (folder != "")
             {
-                fbd.DirectoryPath = tmp;
+                fbd.DirectoryPath = folder;
             }
             fbd.OpenDialog(null, this.genResMgr.GetString("CAP_CHOOSE_WORKING_FOLDER"));
             string path = fbd.DirectoryPath;

@@ -109,7 +109,7 @@ namespace SolidWorks.DTS.Services
 			get
 			{
 				SQLiteConnection conn = new SQLiteConnection(DTSBackOffice.GetBackOfficeDatabaseSource());
-				int num = 0;
+				int mode = 0;
 				try
 				{
 					if (conn != null)
@@ -118,20 +118,20 @@ namespace SolidWorks.DTS.Services
 						SQLiteDataReader rdr = new SQLiteCommand("SELECT StartupMode FROM RegistryTable WHERE RegistryId = 1", conn).ExecuteReader();
 						if (rdr.Read() && !rdr.IsDBNull(0))
 						{
-							num = int.Parse(rdr.GetValue(0).ToString());
+							mode = int.Parse(rdr.GetValue(0).ToString());
 						}
 						rdr.Close();
 					}
 				}
 				catch (Exception)
 				{
-					num = 0;
+					mode = 0;
 				}
 				finally
 				{
 					conn.Close();
 				}
-				return (StartupMode)num;
+				return (StartupMode)mode;
 			}
 			set
 			{
